@@ -1,0 +1,79 @@
+using UnityEngine;
+using System.Collections;
+using System;
+using UnityEngine.UI;
+using DG.Tweening;
+using LitJson;
+using command;
+using ProtoBuf.Meta;
+using System.Collections.Generic;
+
+public class BailRoleUI : UIPage
+{
+    public UIButton Close_Btn;
+    public UIButton Video_Btn;
+    public Text txtCdTime;
+    private int cdTime = 0;
+    private int m_bailRoleId = 0;
+    void Start()
+    {
+    }
+
+    public override void InitUI()
+    {
+        base.InitUI();
+    }
+
+    public override void CloseUI()
+    {
+        base.CloseUI();
+    } 
+    
+    public void StartArrestCd(int roleid)
+    {
+        m_bailRoleId = roleid;
+        StopAllCoroutines();
+        long current = DateTimeUtil.GetTimeStamp(System.DateTime.Now);
+        long[] info = PlayDataManger.GetInst().GetRoleArrestInfo(roleid);
+        RoleItem role = RolesInfo.getRoleInfo(roleid);
+        if (info[0] == 0 || info[1] == 0 || current - info[1] > role.arresttime[info[0] - 1])
+        {
+            UIManger.M_Instance.CloseUI<BailRoleUI>();
+            return;
+        }
+        cdTime = (int)(role.arresttime[info[0] - 1] - (current - info[1]));
+        UIButton videoBtn = Video_Btn.GetComponent<UIButton>();
+        videoBtn.onClick = RoleArrestClearCdClick;
+        StartCoroutine("UpdateArrestCd");
+    }
+
+    void RoleArrestClearCdClick(GameObject go)
+    {
+        ThridTargetMgr.M_Instance.PlayDaoyoudao(delegate() {
+            cdTime = 0;
+            TEPHPClient.getInstance().OnWatchAdAction(MapConfig.PlayerData.uid);
+            PlayDataManger.GetInst().FreeRole(m_bailRoleId);
+            AchievementInfo newAch = AchievementInfo.BailRoleValue((int)MapConfig.PlayerData.uid);
+            if (newAch != null)
+            {
+                UIManger.M_Instance.OpenUI<MainUI>().ShowAchCompleteEffect(newAch.id);
+            }
+        });
+    }
+
+    public IEnumerator UpdateArrestCd()
+    {
+        while (cdTime > 0)
+        {
+            txtCdTime.text = DateTimeUtil.TranslateTimeToString(cdTime);
+            yield return new WaitForSeconds(1.0f);
+            cdTime--;
+        }
+        UIManger.M_Instance.CloseUI<BailRoleUI>();
+        if (GameManger.M_Instance.inParpareGame())
+        {
+            UIManger.M_Instance.GetUI<LoadingUI>().openLoadView();
+        }
+        yield return false;
+    }
+}
