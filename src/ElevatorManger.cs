@@ -1,8 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using System;
-using message.Configs;
-using OrderManger.Common;
 
 public class ElevatorManger : MonoBehaviour
 {

@@ -17,7 +17,7 @@ public class EndGameUI : UIPage {
         Start_Btn.onClick = delegate(GameObject go)
         {
             UIManger.M_Instance.closeAllUI();
-            GameManger.M_Instance.GameRestart();
+            GameManger.M_Instance.GameRestart(true);
         };
         Setting_Btn.onClick = delegate(GameObject go)
         {

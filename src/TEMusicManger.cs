@@ -259,7 +259,7 @@ public class TEMusicManger : MonoBehaviour
         });
     }
 
-    public static void addMusicEffect(TEAudioType type, string name, bool isloop)
+    public static void addMusicEffect(TEAudioType type, string name, bool isloop = false)
     {
         addMusicEffect(type, name, isloop, 1.0f);
     }
