@@ -53,7 +53,7 @@ public class BailRoleUI : UIPage
             cdTime = 0;
             TEPHPClient.getInstance().OnWatchAdAction(MapConfig.PlayerData.uid);
             PlayDataManger.GetInst().FreeRole(m_bailRoleId);
-            AchievementInfo newAch = AchievementInfo.BailRoleValue((int)MapConfig.PlayerData.uid);
+            AchievementInfo newAch = AchievementInfo.BailRoleValue(m_bailRoleId);
             if (newAch != null)
             {
                 UIManger.M_Instance.OpenUI<MainUI>().ShowAchCompleteEffect(newAch.id);

@@ -22,7 +22,7 @@ public class ConfirmUI : UIPage {
             Tweener startTween = gameObject.transform.DOLocalMoveX(-760f, 0.2f);
             startTween.OnComplete(delegate()
             {
-                UIManger.M_Instance.CloseUI<RankUI>();
+                UIManger.M_Instance.CloseUI<ConfirmUI>();
                 if (m_closeCb != null)
                     m_closeCb();
             });

@@ -1490,6 +1490,7 @@ public class GameManger : MonoBehaviour
         // times, the fifth quick touch plays act_bq2 and resets the count.
         if (FivePaStartTime == 0 || (FivePaStartTime > 0 && lastTime - FivePaStartTime <= MapConfig.FivePaEffectLimitTime))
         {
+            if (FivePaStartTime == 0) FivePaStartTime = lastTime;
             FivePaRecodeTime++;
         }
         else

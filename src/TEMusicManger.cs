@@ -163,6 +163,7 @@ public class TEMusicManger : MonoBehaviour
         if (isMute == mInst.MuteMusic)
             return;
         mInst.MuteMusic = isMute;
+        PlayDataManger.GetInst().SaveValue("MuteMusic", isMute ? "1" : "0");
 
         // 开启背景音乐的设置开关重新播放背景音乐
         if (!isMute)
@@ -179,6 +180,7 @@ public class TEMusicManger : MonoBehaviour
         if (isMute == mInst.MuteEffect)
             return;
         mInst.MuteEffect = isMute;
+        PlayDataManger.GetInst().SaveValue("MuteEffect", isMute ? "1" : "0");
     }
 
     public static int ControlMusicVolume(int addVolume)
