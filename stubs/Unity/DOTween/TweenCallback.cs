@@ -1,0 +1,5 @@
+// Stands in for DOTween's TweenCallback delegate.
+namespace DG.Tweening
+{
+    public delegate void TweenCallback();
+}
