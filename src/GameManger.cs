@@ -853,6 +853,8 @@ public class GameManger : MonoBehaviour
         {
             if(TEMusicManger.Instance().MuteEffect==false)
             {
+                if (!RoleWalkAudio.isPlaying)
+                    RoleWalkAudio.Play();
             }
         }
     }
@@ -864,6 +866,7 @@ public class GameManger : MonoBehaviour
     {
         if (RoleWalkAudio != null)
         {
+            RoleWalkAudio.Stop();
         }
     }
     /// <summary>

@@ -17,4 +17,14 @@ public class LoadingUI : UIPage
         GameNameObj.transform.DOLocalMoveY(GameNameY  * 2, 0.5f);
 		ClickObj.SetActive (false);
     }
+
+    public void openLoadView()
+    {
+        // GameNameY is -1 until the title's rest height is recorded.
+        if (GameNameY == -1)
+            GameNameY = GameNameObj.transform.localPosition.y;
+        GameNameObj.transform.DOLocalMoveY(GameNameY, 0.5f);
+        ClickObj.SetActive(true);
+        gameObject.SetActive(true);
+    }
 }

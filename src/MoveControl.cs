@@ -170,7 +170,12 @@ public class MoveControl : MonoBehaviour {
 
     public void ChangeSkinMode(SkeletonDataAsset skeletonDataAsset)
     {
-
+        // Rebuilt only on a change, since the follower calls this every step while close.
+        if (roleSpin.skeletonDataAsset != skeletonDataAsset)
+        {
+            roleSpin.skeletonDataAsset = skeletonDataAsset;
+            roleSpin.Initialize(true);
+        }
     }
 
     public void ShowMainBQEffect(string actName)
