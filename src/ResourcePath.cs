@@ -1,0 +1,5 @@
+public enum ResourcePath
+{
+    Resources,
+    Remote,
+}

@@ -1,0 +1,5 @@
+public enum ServerCode
+{
+    Local,
+    CN,
+}
