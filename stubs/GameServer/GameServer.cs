@@ -10,6 +10,8 @@ using System.Web;
 using command;
 using ProtoBuf;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Tests")]
+
 // Request: a form post with "action" and its fields (see TEPHPClient). Reply: 4-byte little-endian retCode
 // (1 = ok, 0 = refused) followed by the protobuf message the caller reads.
 public static class GameServer
@@ -69,6 +71,9 @@ public static class GameServer
 		t.IsBackground = true;
 		t.Start();
 	}
+
+	// The players' records, for tests to check results.
+	internal static List<udata> Players() { lock (sync) return byUid.Values.Select(p => p.data).ToList(); }
 
 	public static void Stop()
 	{

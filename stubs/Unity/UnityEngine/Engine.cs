@@ -46,7 +46,7 @@ namespace UnityEngine
             objects.Clear(); behaviours.Clear(); colliders.Clear(); pendingStart.Clear();
             scenes.Clear(); prefabs.Clear(); templates.Clear(); spriteCounts.Clear();
             Resources.cache.Clear();
-            PlayerPrefs.Unload();
+            PlayerPrefs.Unload(); SystemInfo.id = null;
             templateDepth = deferDepth = frame = 0;
             inStep = false; pendingScene = null; activeScene = "";
             time = realtime = 0; timeScale = 1;
