@@ -95,12 +95,7 @@ public class RulesDataTests
     [Fact]
     public void TablesLoadWithUniqueIdsTheFreeSkinFirstAndAchievementsForBothOpenMaps()
     {
-        MapInfo.allMapInfo = null;
-        RolesInfo.allRolesData = null;
-        AchievementInfo.allAchievementData = null;
-        MapInfo.InitAllMapInfo();
-        RolesInfo.InitRolesInfo();
-        AchievementInfo.InitAchievementInfo();
+        RulesPlayDataTests.Fresh();
 
         // Maps: unique ids and indexes 0..n-1 (MapSelectUI finds cells by index); 30001 leads to 30002, which leads to a closed map.
         HashSet<int> ids = new HashSet<int>();

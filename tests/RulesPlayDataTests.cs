@@ -10,7 +10,7 @@ public class RulesPlayDataTests
 {
     // A fresh device: empty prefs file, new PlayDataManger, tables reloaded. keepPrefs: the same device after a restart.
     static string prefs;
-    static PlayDataManger Fresh(bool keepPrefs = false)
+    internal static PlayDataManger Fresh(bool keepPrefs = false)
     {
         if (!keepPrefs) prefs = Path.Combine(Path.GetTempPath(), "jumptests", Guid.NewGuid().ToString("N"), "playerprefs.json");
         Engine.PrefsPath = prefs;
