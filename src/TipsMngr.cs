@@ -19,7 +19,6 @@ public class TipsMngr : MonoBehaviour {
 		if (tipsTxt != null) cb();
 		tipsTxt = (GameObject)Instantiate(tipsObject, transform);
 		UnityEngine.UI.Text txt = tipsTxt.GetComponent<UnityEngine.UI.Text>();
-		if (txt == null) txt = tipsTxt.transform.GetChild(0).GetComponent<UnityEngine.UI.Text>();
 		txt.text = msg;
 		tipsTxt.SetActive(true);
 		// Rises for 0.5 s, then shrinks away after 1.5 s and is cleared.
