@@ -56,7 +56,7 @@ public class BailRoleUI : UIPage
             AchievementInfo newAch = AchievementInfo.BailRoleValue(m_bailRoleId);
             if (newAch != null)
             {
-                UIManger.M_Instance.OpenUI<MainUI>().ShowAchCompleteEffect(newAch.id);
+                UIManger.M_Instance.GetUI<MainUI>().ShowAchCompleteEffect(newAch.id);
             }
         });
     }

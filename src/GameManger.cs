@@ -585,6 +585,8 @@ public class GameManger : MonoBehaviour
                 MainRole.m_isFailStatue = false;
                 InClimbAction(true);
             }
+            if (m_curMapId == 30002 && m_gameCdTime <= 0)
+                m_gameCdTime = 60.0f;
             MainUIScript.ShowPauseGame();
 
         }
@@ -1039,7 +1041,7 @@ public class GameManger : MonoBehaviour
         else
         {
             Vector3 fSize = new Vector3(tempControl.FirstFloor.sizeDelta.x, tempControl.FirstFloor.sizeDelta.y, 0);
-            Vector3 tempMove = tempControl.FirstFloor.localPosition - fSize * 0.5f + new Vector3(MapConfig.CellSpaceX * needCell * Tempfx, 0);
+            Vector3 tempMove = tempControl.FirstFloor.localPosition - fSize * 0.5f + new Vector3(Tempfx == -1 ? MapConfig.CellSpaceX * needCell * Tempfx : 0, 0);
             Vector2 tempSize = new Vector2(tempControl.FirstFloor.sizeDelta.x + MapConfig.CellSpaceX * needCell, 10 * MapConfig.CellSpaceY);
             tempControl.CherkRect = new Rect(tempControl.transform.localPosition + tempMove, tempSize);
         }
@@ -1543,6 +1545,7 @@ public class GameManger : MonoBehaviour
         MoveControl tempRole = ElementManger.GetInstance().getElement("RolePrefab/", "FollowRole", RolesTran, pos, true).GetComponent<MoveControl>();
         tempRole.SetRoleSize(new Vector2(36, 70));
         RolesList.Add(tempRole);
+        tempRole.m_roleType = 0;
         tempRole.m_curMapCtrl = mapControl;
         tempRole.m_isFailStatue = false;
         tempRole.m_moveXDir = moveDir;

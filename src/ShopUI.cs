@@ -322,7 +322,7 @@ public class ShopUI : UIPage
             var relateCollectInfo = AchievementInfo.BailRoleValue(adsFreeRoleId);
             if (relateCollectInfo != null)
             {
-                UIManger.M_Instance.OpenUI<MainUI>(true).ShowAchCompleteEffect(relateCollectInfo.id);
+                UIManger.M_Instance.GetUI<MainUI>().ShowAchCompleteEffect(relateCollectInfo.id);
             }
         });
     }

@@ -68,19 +68,27 @@ public class JobTests
 		Assert.False(Page<LoadingUI>().ClickObj.activeInHierarchy);
 		Assert.True(Active(Page<MainUI>().Pause_Btn) && !Active(Page<MainUI>().Shop_Btn));
 		Assert.True(Gm.atkFrameMgr.gameObject.activeSelf);
-		int last = Floor;
-		for (int i = 0; i < 20; i++)
+		int last = Floor, before = Floor - 1;
+		// Up through a fork pair: the floor count keeps rising on either branch (a landing on the shared junction cell may count one tap late).
+		for (int i = 0; i < 220; i++)
 		{
 			Do("tap", "wait 0.5");
-			Assert.True(Floor > last, "floor rises with each tap: " + last + " -> " + Floor);
+			Assert.True(Floor > before, "floor rises over every two taps: " + before + " " + last + " -> " + Floor);
+			before = last;
 			last = Floor;
 		}
 		Assert.Contains("MainUI/JumpHighNum_SN: " + last, Show());
 		Assert.True(Gm.CurrentMapList.Max(m => m.transform.localPosition.y) > topAtStart, "segments placed above the first ones");
-		Assert.True(((Dictionary<string, List<MapControl>>)Get(Gm, "CycleMapList")).Values.Sum(l => l.Count) > 0, "passed segments recycled");
+		Dictionary<string, List<MapControl>> passed = (Dictionary<string, List<MapControl>>)Get(Gm, "CycleMapList");
+		Assert.True(passed.Values.Sum(l => l.Count) > 0, "passed segments recycled");
+		Assert.True(passed.Values.Any(l => l.Any(m => m.mapType == MapType.Forks)), "a fork passed");
 		int combo = 0;
 		for (int i = 0; i < 6; i++) { Do("tap", "wait 0.1"); combo = Mathf.Max(combo, MainRole.CombatJumpTimes); }
 		Assert.True(combo > 1, "quick taps make combo jumps");
+		// A steady quicker rhythm climbs on without a fall.
+		last = Floor;
+		Play(60, "0.3");
+		Assert.True(Floor > last + 50 && Pages.SequenceEqual(new[] { "MainUI", "LoadingUI" }), "floor " + last + " -> " + Floor + ", " + string.Join(",", Pages));
 		NoException();
 	}
 
@@ -88,11 +96,12 @@ public class JobTests
 	public void Job03_MapItemsPayCoinsAndThePrisonCountsDown()
 	{
 		Boot();
-		for (int i = 0; i < 300 && Gm.MainRolePaSonNum == 0 && !Pages.Contains("EndGameUI"); i++) Do("tap", "wait 0.4");
-		Assert.True(Gm.MainRolePaSonNum > 0, "touched someone on the way up; floor " + Floor + ", " + string.Join(",", Pages));
+		System.Func<int> girls = () => AchievementInfo.GetMapAchievement(30001).Where(a => a.desc.Contains("女孩")).Sum(a => a.curValue);
+		for (int i = 0; i < 300 && (girls() == 0 || Gm.MainRolePaSonNum == 0) && !Pages.Contains("EndGameUI"); i++) Do("tap", "wait 0.4");
+		Assert.True(girls() > 0, "girl achievements progress; floor " + Floor + ", " + string.Join(",", Pages));
+		Assert.True(Gm.MainRolePaSonNum > 0, "a touch paid a coin; floor " + Floor + ", " + string.Join(",", Pages));
 		Assert.Equal(Gm.MainRolePaSonNum, Coins);
 		Assert.StartsWith("完成成就:", Page<MainUI>().AchCompleteDesc.text);
-		Assert.True(AchievementInfo.GetMapAchievement(30001).Where(a => a.desc.Contains("女孩")).Sum(a => a.curValue) > 0, "girl achievements progress");
 
 		Boot();
 		SwitchMap(30002);
@@ -101,7 +110,6 @@ public class JobTests
 		string first = Page<MainUI>().GameCDTime_SN.NumString;
 		Play(4);
 		Assert.NotEqual(first, Page<MainUI>().GameCDTime_SN.NumString);
-		Assert.True((float)Get(Gm, "m_gameCdTime") < 60f);
 		NoException();
 	}
 
@@ -120,6 +128,17 @@ public class JobTests
 		Assert.Equal(1, (int)Get(Gm, "m_dieType"));
 		Assert.Contains("EndGameUI", Pages);
 		Assert.True(Page<EndGameUI>().m_confiscateIcon.activeSelf);
+
+		// The next run: a door lets out a walker from the pool the chasers went back to; it does not arrest.
+		PlayDataManger.GetInst().FreeRole(20001);
+		Do("click EndGameUI/Start_Btn");
+		for (int i = 0; i < 300 && MainRole.m_curMapCtrl.transform.Find("Door") == null && Pages.Count == 2; i++) Do("tap", "wait 0.5");
+		Transform door = MainRole.m_curMapCtrl.transform.Find("Door");
+		// The door's touch, as the role's probe hands it to the game when it walks into it.
+		if (door.gameObject.activeSelf) Gm.BeHitMapElement(MainRole.m_moveXDir, door, MainRole.m_curMapCtrl);
+		Assert.Contains((List<MoveControl>)Get(Gm, "RolesList"), r => r.name.StartsWith("FollowRole") && r.m_curMapCtrl != null && r.m_roleType == 0);
+		Play(20);
+		Assert.Equal(new List<string> { "MainUI", "LoadingUI" }, Pages);
 		NoException();
 	}
 
@@ -187,6 +206,10 @@ public class JobTests
 		Assert.Equal(500, Coins);
 		Assert.Equal(500u, Server.golds);
 		Assert.True(MainRole.JumpHighTimes >= floors + 10, "climbed 10+ floors: " + floors + " -> " + MainRole.JumpHighTimes);
+		// The run-out countdown starts again, so the revived run goes on.
+		Play(4);
+		Assert.DoesNotContain("RecoverUI", Pages);
+		Assert.True((float)Get(Gm, "m_gameCdTime") > 50f);
 
 		NoException();
 	}
@@ -303,16 +326,18 @@ public class JobTests
 		Assert.Equal(20001u, Server.equipid);
 		Assert.True(Page<ShopUI>().transform.Find("RoleBuyList/20001/IconPanel/SelectFlag").gameObject.activeSelf);
 		// An arrested skin counts down; the ad frees it. (An arrest comes from a run; set here through the game's own record.)
-		PlayDataManger.GetInst().SaveRoleArrestInfo(20002, 1, DateTimeUtil.GetTimeStamp(System.DateTime.Now));
+		PlayDataManger.GetInst().SaveRoleArrestInfo(20001, 1, DateTimeUtil.GetTimeStamp(System.DateTime.Now));
 		Do("click Close_Btn", "click Shop_Btn");
-		Text cd = Page<ShopUI>().transform.Find("RoleBuyList/20002/ArrestPanel/CD").GetComponent<Text>();
+		Text cd = Page<ShopUI>().transform.Find("RoleBuyList/20001/ArrestPanel/CD").GetComponent<Text>();
 		Do("wait 1.1");
 		string t1 = cd.text;
 		Do("wait 2");
 		Assert.True(Active(cd) && t1 != cd.text, "countdown runs: " + t1 + " -> " + cd.text);
-		Do("click ShopUI/RoleBuyList/20002/ArrestPanel", "wait 0.3");
-		Assert.False(PlayDataManger.GetInst().isBeArrest(20002));
+		Do("click ShopUI/RoleBuyList/20001/ArrestPanel", "wait 0.3");
+		Assert.False(PlayDataManger.GetInst().isBeArrest(20001));
 		Assert.False(Active(cd));
+		Assert.StartsWith("完成成就:", Page<MainUI>().AchCompleteDesc.text);
+		Assert.Equal(new List<string> { "MainUI", "ShopUI", "LoadingUI" }, Pages);
 		NoException();
 	}
 
@@ -388,7 +413,9 @@ public class JobTests
 		Assert.NotEqual(t1, cd.text);
 		Do("click Video_Btn", "wait 2");
 		Assert.False(PlayDataManger.GetInst().isBeArrest(20001));
-		Assert.DoesNotContain("BailRoleUI", Pages);
+		// The page closes itself: out of the stack, the start view back.
+		Assert.DoesNotContain(Page<BailRoleUI>(), (List<UIPage>)Get(UIManger.M_Instance, "UICurrentList"));
+		Assert.True(Page<LoadingUI>().ClickObj.activeInHierarchy);
 		NoException();
 	}
 }
