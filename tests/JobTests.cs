@@ -28,6 +28,13 @@ public class JobTests
 
 	static bool Active(Component c) { return c.gameObject.activeInHierarchy; }
 
+	// The segment types a level draws from. The draw is random: a test that climbs past level 2 (segment 6 on 30001)
+	// takes out the building site, whose open edge a steady climb can walk off, or keeps only it.
+	static Dictionary<MapType, List<GameObject>> Draws(int level)
+	{
+		return ((Dictionary<int, Dictionary<MapType, List<GameObject>>>)Get(MapLoadManger.GetInstance(), "MapDataObj"))[level];
+	}
+
 	// Map 30002 is opened by its achievements; a test opens it through PlayDataManger and picks it as a person does.
 	static void SwitchMap(int mapId)
 	{
@@ -63,6 +70,7 @@ public class JobTests
 	public void Job02_TapsClimbFloorsAndLoadNewSegments()
 	{
 		Boot();
+		Draws(2).Remove(MapType.GongDi);
 		float topAtStart = Gm.CurrentMapList.Max(m => m.transform.localPosition.y);
 		Do("tap", "wait 0.5");
 		Assert.False(Page<LoadingUI>().ClickObj.activeInHierarchy);
@@ -96,6 +104,7 @@ public class JobTests
 	public void Job03_MapItemsPayCoinsAndThePrisonCountsDown()
 	{
 		Boot();
+		Draws(2).Remove(MapType.GongDi);
 		System.Func<int> girls = () => AchievementInfo.GetMapAchievement(30001).Where(a => a.desc.Contains("女孩")).Sum(a => a.curValue);
 		for (int i = 0; i < 300 && (girls() == 0 || Gm.MainRolePaSonNum == 0) && !Pages.Contains("EndGameUI"); i++) Do("tap", "wait 0.4");
 		Assert.True(girls() > 0, "girl achievements progress; floor " + Floor + ", " + string.Join(",", Pages));
@@ -117,6 +126,7 @@ public class JobTests
 	public void Job04_ChasersReplayJumpsAndArrest()
 	{
 		Boot();
+		Draws(2).Remove(MapType.GongDi);
 		Play(5);
 		Do("wait 7");
 		List<MoveControl> followers = ((List<MoveControl>)Get(Gm, "RolesList")).Where(r => r.m_roleType == 2).ToList();
@@ -166,6 +176,25 @@ public class JobTests
 		Assert.Contains("EndGameUI", Pages);
 		Assert.Equal(Page<EndGameUI>().GetClimb_Num_Text.NumString, Server.scores.Find(s => s.mapid == 30001).maxscore.ToString());
 		Assert.True(PlayDataManger.GetInst().maxMapScore[30001] >= 12);
+		NoException();
+
+		// A run that stops on a building-site storey (only those on level 2) falls or leaves the frame: no arrest, the paid
+		// revive offered, and the run's coins sent with the score.
+		Boot();
+		Draws(2).Remove(MapType.Normal);
+		for (int i = 0; i < 100 && MainRole.m_curMapCtrl.mapType != MapType.GongDi && Pages.Count == 2; i++) Do("tap", "wait 0.5");
+		Assert.True(Floor > 10);
+		Idle(30);
+		Assert.Contains("RecoverUI", Pages);
+		Assert.Equal(0, (int)Get(Gm, "m_dieType"));
+		Assert.True(Active(Page<RecoverUI>().Recover_Btn));
+		int coins = Gm.MainRolePaSonNum, floors = Floor;
+		Do("click Close_Btn", "wait 0.2");
+		Assert.Contains("EndGameUI", Pages);
+		Assert.Contains(ServerLog, l => l.Contains("action=gameend&uid=" + Server.uid + "&coins=" + coins + "&floors=" + floors + "&"));
+		Assert.DoesNotContain(ServerLog, l => l.StartsWith("action=switchskin"));
+		Assert.Equal((uint)coins, Server.golds);
+		Assert.False(PlayDataManger.GetInst().isBeArrest(20001));
 		NoException();
 	}
 

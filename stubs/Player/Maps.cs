@@ -8,6 +8,7 @@ public static class Maps
     const float FloorWidth = 450, ForkWidth = 250, WallWidth = 20, Lean = 2;
 
     // Level 0; six Normal segments on each level 1-5 (the first of each with a door); a GongDi on level 2; a Forks pair on level 3.
+    // The building site (GongDi) has no wall on its lean side: a role that walks off that edge has no storey under it and falls.
     // No Brigde segments: a bridge drawn singly breaks the pair rule (MapLoadManger.AddNextRandMap).
     public static void Build(Transform mapAsset)
     {
@@ -32,8 +33,8 @@ public static class Maps
             RectTransform floor = Box("Floor" + k, map.transform, x, y, width, MapConfig.FrameHeight, 8);
             if (k == 0) map.FirstFloor = floor;
             if (k == 9) map.EndFloor = floor;
-            Box("WallL", map.transform, x - (width - WallWidth) * 0.5f, y + stand, WallWidth, MapConfig.CellSpaceY, 9);
-            Box("WallR", map.transform, x + (width - WallWidth) * 0.5f, y + stand, WallWidth, MapConfig.CellSpaceY, 9);
+            if (type != MapType.GongDi || dir > 0) Box("WallL", map.transform, x - (width - WallWidth) * 0.5f, y + stand, WallWidth, MapConfig.CellSpaceY, 9);
+            if (type != MapType.GongDi || dir < 0) Box("WallR", map.transform, x + (width - WallWidth) * 0.5f, y + stand, WallWidth, MapConfig.CellSpaceY, 9);
             // Window cells from the first-floor base: three per row (two on a fork branch, on its side of the anchor edge), left to right.
             float[] cells = !fork ? new[] { -1f, 0f, 1f } : dir > 0 ? new[] { 0.5f, 1.5f } : new[] { -1.5f, -0.5f };
             foreach (float cx in cells) map.BGInfoList.Add(new MapBGInfo { unitPos = new Vector2(cx, k), dir_accmt = new Vector2(0, 1) });
