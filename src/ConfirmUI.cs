@@ -46,12 +46,18 @@ public class ConfirmUI : UIPage {
     public  void OpenView(string strTitle, string strDesc, int price, ConfirmCallBack confirmCb, CloseCallBack closeCb = null)
     {
         if (strTitle != null && strTitle != string.Empty)
+        {
             txtTitle.text = strTitle;
+            txtTitle.gameObject.SetActive(true);
+        }
         else
             txtTitle.gameObject.SetActive(false);
         
         if (strDesc != null && strDesc != string.Empty)
+        {
             txtDesc.text = strDesc;
+            txtDesc.gameObject.SetActive(true);
+        }
         else
             txtDesc.gameObject.SetActive(false);
         

@@ -588,13 +588,12 @@ public class ElementManger
             {
                 int maxNum = (int)(tempMapWinList.Count * 0.4);
                 int haseNum = 0;
-                if (MapHigh < switchLayer && StaticDataManger.getRandomNum(0, 100) < 50)
+                if (MapHigh < switchLayer && tempHeiBanList.Count > 0 && StaticDataManger.getRandomNum(0, 100) < 50)
                 {
                     // Counts as two because the prop covers two window cells.
                     haseNum += 2;
                     // tempHeiBanList holds the left cells of runs of two or more full windows on a
-                    // row, so a two-cell prop fits there. This draw needs the list to be
-                    // non-empty.
+                    // row, so a two-cell prop fits there; a floor without such a run gets no prop.
                     int randomBan = StaticDataManger.getRandomNum(0, tempHeiBanList.Count);
                     MapBGInfo tempBGTran = tempHeiBanList[randomBan];
                     Vector3 tempPostion = MapConfig.getWorldPos(tempBGTran.unitPos) + mapControl.transform.localPosition + LookPostion;
@@ -676,10 +675,10 @@ public class ElementManger
                 }
             }
             //30层生成小偷
-            if (tempMapWinList.Count > 0 && MapHigh >= 0 && StaticDataManger.getRandomNum(0, 100) < 50 && (MapHigh - Show30GrilIndex) >= 30)
+            if (tempMapWinList.Count > tempWinChangeIndex && MapHigh >= 0 && StaticDataManger.getRandomNum(0, 100) < 50 && (MapHigh - Show30GrilIndex) >= 30)
             {
                 Show30GrilIndex = MapHigh;
-                int randIndex = StaticDataManger.getRandomNum(0, tempMapWinList.Count);
+                int randIndex = StaticDataManger.getRandomNum(tempWinChangeIndex, tempMapWinList.Count);
                 MapBGInfo tempBGTran = tempMapWinList[randIndex];
                 Vector3 tempPostion = MapConfig.getWorldPos(tempBGTran.unitPos) + mapControl.transform.localPosition + LookPostion;
                 GameObject tempObj = GameManger.M_Instance.AddRunGril(tempPostion, false, openGirlId);
@@ -688,10 +687,10 @@ public class ElementManger
             }
             // ShowScareGirlIndex is shared with the group spawn below. Either one resets the 10-
             // and 30-floor gaps for both.
-            if (tempMapWinList.Count > 0 && MapHigh >= 0 && StaticDataManger.getRandomNum(0, 100) < 70 && (MapHigh - ShowScareGirlIndex) >= 10)
+            if (tempMapWinList.Count > tempWinChangeIndex && MapHigh >= 0 && StaticDataManger.getRandomNum(0, 100) < 70 && (MapHigh - ShowScareGirlIndex) >= 10)
             {
                 ShowScareGirlIndex = MapHigh;
-                int randIndex = StaticDataManger.getRandomNum(0, tempMapWinList.Count);
+                int randIndex = StaticDataManger.getRandomNum(tempWinChangeIndex, tempMapWinList.Count);
                 MapBGInfo tempBGTran = tempMapWinList[randIndex];
                 Vector3 tempPostion = MapConfig.getWorldPos(tempBGTran.unitPos) + mapControl.transform.localPosition + LookPostion;
                 GameObject tempObj = GameManger.M_Instance.AddScareRunGril(tempPostion, false, openGirlId);
@@ -725,11 +724,12 @@ public class ElementManger
                     // bomb safe and cell 0.
                     int maxFirstNum = (int)(firstFloorUnitList.Count * 0.9);
                     List<GameObject> safeList = null;
-                    // Safes already listed for this floor are reused, so rebuilding the same floor
-                    // adds to the earlier list instead of replacing it.
+                    // The list already kept for this floor is emptied and reused, so rebuilding the
+                    // same floor replaces the earlier safes.
                     if (m_safeBoxList.ContainsKey(MapHigh))
                     {
                         safeList = m_safeBoxList[MapHigh];
+                        safeList.Clear();
                     }
                     else
                     {

@@ -886,7 +886,7 @@ public class GameManger : MonoBehaviour
         if (ChoiseMapList.Count > 0 && tempNextMap.Count > 1)
         {
             StartCoroutine(LoadMapOne(waitTime));
-            yield return 0;
+            yield break;
         }
         List<GameObject> tempNextMap2 = null;
         List<int> tempMapIDCount2 = null;

@@ -248,8 +248,14 @@ public class MapLoadManger {
                             LastForksIndex = Rand_MapIndex;
                         }
                     }
+                    // A bridge that would come fewer than 10 segments after the last bridge is
+                    // thrown away in the same way.
+                    if (Rand_MapType == MapType.Brigde && Rand_MapIndex + 1 - LastBridgeIndex < 10) {
+                        continue;
+                    }
                     // The ids of the chosen type are reused without repeats until all are used,
-                    // and then another type is drawn.
+                    // and then another type is drawn. Forks and bridges use one pair, then
+                    // another type is drawn.
                     Rand_MapIDList.Clear();
                     List<GameObject> Rand_MapList = MapDataObj[Rand_MapLevel][Rand_MapType];
                     for (int i = 0; i < Rand_MapList.Count; i++) {
@@ -271,6 +277,7 @@ public class MapLoadManger {
             TempUserObj.Add(Rand_MapD[Rand_MapIDList[RandLoad*2 + 1]]);
             Rand_MapIDList.RemoveAt(RandLoad * 2);
             Rand_MapIDList.RemoveAt(RandLoad * 2);
+            Rand_MapIDList.Clear();
         }
         else if(Rand_MapType == MapType.Brigde && 
             Rand_MapIndex - LastBridgeIndex >= 10)//10个才出现桥
@@ -280,6 +287,7 @@ public class MapLoadManger {
             TempUserObj.Add(Rand_MapD[Rand_MapIDList[RandLoad * 2 + 1]]);
             Rand_MapIDList.RemoveAt(RandLoad * 2);
             Rand_MapIDList.RemoveAt(RandLoad * 2);
+            Rand_MapIDList.Clear();
             LastBridgeIndex = Rand_MapIndex;
         }
         else {

@@ -171,7 +171,8 @@ public class MapSelectUI : UIPage
     {
         if (m_tCurSelectMap == go.transform || !PlayDataManger.GetInst().GetOpenMapIdList().Contains(int.Parse(go.name)))
             return;
-        m_tCurSelectMap.Find("Content").localScale = Vector3.one;
+        if (m_tCurSelectMap != null)
+            m_tCurSelectMap.Find("Content").localScale = Vector3.one;
         m_tCurSelectMap = go.transform;
         m_tCurSelectMap.Find("Content").localScale = new Vector3(1.3f, 1.3f, 1f);
         int clickID = int.Parse(go.name);

@@ -478,7 +478,7 @@ public class MoveControl : MonoBehaviour {
             {
                 // Walk audio restarts 0.25 s after landing and is skipped once the role has
                 // failed.
-                StopCoroutine("openWalkMusic");
+                CancelInvoke("openWalkMusic");
                 Invoke("openWalkMusic", 0.25f);
             }
         }

@@ -217,7 +217,7 @@ public class PlayDataManger {
         return gameTimes;
     }
     public void AddGameTimes() {
-        gameTimes++;
+        gameTimes = GetGameTimes() + 1;
         SaveValue("GameTimes", StaticDataManger.EnValue(gameTimes).ToString());
         SaveData();
     }

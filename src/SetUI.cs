@@ -105,7 +105,8 @@ public class SetUI : UIPage
             }
 
             // The label is updated to the new name at once, without waiting for the server reply;
-            // the server data is applied only when retCode is 1.
+            // the server data is applied only when retCode is 1, else the label goes back to the
+            // stored name.
             TEPHPClient.getInstance().ChangeNameAction(
                 MapConfig.PlayerData.uid,
                 name,
@@ -120,6 +121,8 @@ public class SetUI : UIPage
                     //更新数据
                     GameManger.M_Instance.refreshUIWithData(modifynameObj.udata);
                     }
+                    else
+                        Name_Text.text = MapConfig.PlayerData.name;
                 });
 
             Name_Input.gameObject.SetActive(false);

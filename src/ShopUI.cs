@@ -241,8 +241,8 @@ public class ShopUI : UIPage
     public override void CloseUI()
     {
         base.CloseUI();
-        // Stops the countdown coroutine. The m_isArrestCD flag stays true afterwards, because only
-        // the coroutine's own exit clears it.
+        // Stops the countdown coroutine. The m_isArrestCD flag stays true afterwards, until
+        // RefreshRoleList clears it when the shop opens again.
         StopAllCoroutines();
     }
 
@@ -254,6 +254,7 @@ public class ShopUI : UIPage
         // Stops the running countdown before the lists are cleared, because the coroutine walks
         // m_arrestRoleList.
         StopAllCoroutines();
+        m_isArrestCD = false;
         if (m_arrestRoleList == null) m_arrestRoleList = new List<RoleBuyItem>();
         m_arrestRoleList.Clear();
         if (m_showItemList == null) m_showItemList = new List<RoleBuyItem>();
@@ -281,11 +282,12 @@ public class ShopUI : UIPage
         // Selecting a skin requires that it is owned and not currently arrested.
         if (roleList.Contains(roleId) && !PlayDataManger.GetInst().isBeArrest(roleId))
         {
-            if (m_CurSelectItem.id != roleId)
+            if (m_CurSelectItem == null || m_CurSelectItem.id != roleId)
             {
                 PlayDataManger.GetInst().SaveSelectRoleID(roleId);
                 TEPHPClient.getInstance().switchSkinAction(MapConfig.PlayerData.uid, roleId, null);
-                m_CurSelectItem.goSelectFlag.SetActive(false);
+                if (m_CurSelectItem != null)
+                    m_CurSelectItem.goSelectFlag.SetActive(false);
                 for (int i = 0; i < m_showItemList.Count; i++)
                 {
                     if (m_showItemList[i].id == roleId)

@@ -70,7 +70,7 @@ public class TEMusicManger : MonoBehaviour
     static void UITruesBtnSoundDelegate(TEAudioType soundID) {
         switch (soundID) {
             case TEAudioType.BGMusic:
-                addMusicEffect(TEAudioType.BGMusic, "base_btn", false);
+                addMusicEffect(TEAudioType.NormalBtn, "base_btn", false);
                 break;
             case TEAudioType.NormalBtn:
                 addMusicEffect(TEAudioType.NormalBtn, "NormalBtn", false);

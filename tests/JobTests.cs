@@ -120,6 +120,15 @@ public class JobTests
 		Play(4);
 		Assert.NotEqual(first, Page<MainUI>().GameCDTime_SN.NumString);
 		NoException();
+
+		// Floors whose full windows stand apart (no two side by side) build without the two-cell prop.
+		Boot();
+		Draws(2).Remove(MapType.GongDi);
+		for (int l = 1; l <= 5; l++)
+			foreach (GameObject g in Draws(l)[MapType.Normal]) g.GetComponent<MapControl>().BGInfoList.RemoveAll(b => b.unitPos.x == 0);
+		Play(70, "0.4");
+		Assert.True(Floor > 50, "floor " + Floor);
+		NoException();
 	}
 
 	[Fact]
@@ -256,17 +265,27 @@ public class JobTests
 			Do("click Close_Btn");
 			Assert.DoesNotContain(b[1], Pages);
 		}
+		int games = PlayDataManger.GetInst().GetGameTimes();
 		Do("click EndGameUI/Start_Btn");
 		Assert.DoesNotContain("EndGameUI", Pages);
 		Assert.Equal(0, Floor);
 		Assert.True(Gm.inParpareGame());
+		Assert.Equal(games + 1, PlayDataManger.GetInst().GetGameTimes());
 		NoException();
+		// The game count goes on after a restart of the program.
+		Boot(keepPrefs: true);
+		Assert.Equal(games + 2, PlayDataManger.GetInst().GetGameTimes());
 	}
 
 	[Fact]
 	public void Job08_PauseSoundAndRename()
 	{
 		Boot();
+		// A button with the music sound type plays its click and leaves the music on.
+		UIButton.TruesBtnSoundCalled(TEAudioType.BGMusic);
+		Do("wait 0.1");
+		Assert.Equal("BGMusic_Main", TEMusicManger.Instance().GetAudioSourceBySubName("BGMusic").clip.name);
+		Assert.True(TEMusicManger.Instance().GetAudioSourceBySubName("BGMusic").isPlaying);
 		Do("tap", "wait 0.5", "click Pause_Btn");
 		Assert.Contains("SetUI", Pages);
 		Vector3 at = MainRole.transform.localPosition;
@@ -362,6 +381,11 @@ public class JobTests
 		string t1 = cd.text;
 		Do("wait 2");
 		Assert.True(Active(cd) && t1 != cd.text, "countdown runs: " + t1 + " -> " + cd.text);
+		// Reopened while the countdown runs, the shop counts on.
+		Do("click Close_Btn", "click Shop_Btn", "wait 1.1");
+		t1 = cd.text;
+		Do("wait 2");
+		Assert.True(Active(cd) && t1 != cd.text, "countdown runs after a reopen: " + t1 + " -> " + cd.text);
 		Do("click ShopUI/RoleBuyList/20001/ArrestPanel", "wait 0.3");
 		Assert.False(PlayDataManger.GetInst().isBeArrest(20001));
 		Assert.False(Active(cd));

@@ -26,7 +26,7 @@ public class RulesGameTests
     {
         MapLoadManger mgr = MapLoadManger.GetInstance();
         mgr.Reset();
-        int lastFork = 0, forks = 0;
+        int lastFork = 0, lastBridge = 0, forks = 0;
         for (int i = 0; i < draws; i++)
         {
             List<GameObject> got = new List<GameObject>(mgr.AddNextRandMap(mapId));
@@ -36,15 +36,24 @@ public class RulesGameTests
             if (i == 0) Assert.Equal(MapType.Normal, a.mapType);
             if (got.Count == 2)
             {
-                // Forks come as the pair (2k, 2k+1) of one level, more than 10 segments after the last fork.
+                // Forks and bridges come as the pair (2k, 2k+1) of one level, forks more than 10 segments after the last
+                // fork, bridges at least 10 after the last bridge.
                 MapControl b = got[1].GetComponent<MapControl>();
-                Assert.Equal(MapType.Forks, a.mapType);
+                Assert.True(a.mapType == MapType.Forks || a.mapType == MapType.Brigde);
                 Assert.Equal(0, a.mapIndex % 2);
                 Assert.Equal(a.mapIndex + 1, b.mapIndex);
                 Assert.Equal(a.mapLevel + "_" + a.mapType, b.mapLevel + "_" + b.mapType);
-                Assert.True(i + 1 - lastFork > 10, "fork at " + i);
-                lastFork = i + 1;
-                forks++;
+                if (a.mapType == MapType.Forks)
+                {
+                    Assert.True(i + 1 - lastFork > 10, "fork at " + i);
+                    lastFork = i + 1;
+                    forks++;
+                }
+                else
+                {
+                    Assert.True(i + 1 - lastBridge >= 10, "bridge at " + i);
+                    lastBridge = i + 1;
+                }
             }
             else Assert.True(got.Count == 1 && a.mapType == MapType.Normal);
             foreach (GameObject g in got) Assert.Equal(want, g.GetComponent<MapControl>().mapLevel);
@@ -60,8 +69,11 @@ public class RulesGameTests
         Action<int, MapType, int> add = (level, type, n) => Segments(root.transform, level, type, n);
         add(0, MapType.Normal, 2);
         for (int l = 1; l <= 5; l++) add(l, MapType.Normal, 3);
-        add(3, MapType.Forks, 2);
+        // Two fork pairs and two bridge pairs on a level: a pair is used once, then another type is drawn.
+        add(3, MapType.Forks, 4);
         add(5, MapType.Forks, 2);
+        add(2, MapType.Brigde, 4);
+        add(4, MapType.Brigde, 4);
         MapLoadManger.GetInstance().LoadStaticMapRes(root);
         Assert.Equal(2, MapLoadManger.GetInstance().GetMapList(MapType.Forks, 5).Count);
 

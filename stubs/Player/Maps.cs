@@ -9,7 +9,7 @@ public static class Maps
 
     // Level 0; six Normal segments on each level 1-5 (the first of each with a door); a GongDi on level 2; a Forks pair on level 3.
     // The building site (GongDi) has no wall on its lean side: a role that walks off that edge has no storey under it and falls.
-    // No Brigde segments: a bridge drawn singly breaks the pair rule (MapLoadManger.AddNextRandMap).
+    // No Brigde segments.
     public static void Build(Transform mapAsset)
     {
         Segment(mapAsset, 0, MapType.Normal, 0, 1, false);
