@@ -730,6 +730,12 @@ public class GameManger : MonoBehaviour
                         moveTemp = InClimbHigh;
                     MainRole.JumpHighPosition += moveTemp;
                     InClimbHigh -= moveTemp;
+                    // A climb that ends here ends as it does above.
+                    if (InClimbHigh == 0)
+                    {
+                        MainRole.JumpHighTimes = (int)(MainRole.JumpHighPosition / MapConfig.CellSpaceY);
+                        EndClimbAction();
+                    }
                 }
             }
         }
