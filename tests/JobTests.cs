@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using static GameFixture;
 
-// One test a job (shared/JOBS.md), driven by the Player's commands; game and server state are read only to check results.
+// One test a job, driven by the Player's commands; game and server state are read only to check results.
 public class JobTests
 {
 	static GameManger Gm { get { return GameManger.M_Instance; } }

@@ -4,7 +4,7 @@ using Spine.Unity;
 using UnityEngine;
 using Xunit;
 
-// Rules of the booted game: map draws, the page stack, arrests, map opening, and the slips of issue 9.
+// Rules of the booted game: map draws, the page stack, arrests, map opening, bail, confirm, touch effects and mute.
 public class RulesGameTests
 {
     static GameManger Gm { get { return GameManger.M_Instance; } }
@@ -176,7 +176,7 @@ public class RulesGameTests
         GameFixture.NoException();
     }
 
-    // Issue 9.1: the bail achievement counts the bailed skin, not the player's uid.
+    // The bail achievement counts the bailed skin, not the player's uid.
     [Fact]
     public void BailByAdCountsTheBailedSkinsAchievement()
     {
@@ -193,7 +193,7 @@ public class RulesGameTests
         Assert.DoesNotContain("BailRoleUI", GameFixture.Pages);
     }
 
-    // Issue 9.2: the confirm page's close closes the confirm page and leaves the shop open.
+    // The confirm page's close closes the confirm page and leaves the shop open.
     [Fact]
     public void ConfirmCloseClosesTheConfirmPage()
     {
@@ -214,7 +214,7 @@ public class RulesGameTests
         GameFixture.NoException();
     }
 
-    // Issue 9.3: every fifth touch plays act_bq2 only when the touches are quick (within FivePaEffectLimitTime).
+    // Every fifth touch plays act_bq2 only when the touches are quick (within FivePaEffectLimitTime).
     [Fact]
     public void OnlyQuickTouchesPlayTheFifthTouchEffect()
     {
@@ -244,7 +244,7 @@ public class RulesGameTests
         GameFixture.NoException();
     }
 
-    // Issue 9.4: the sound toggle's mute holds after a restart of the program.
+    // The sound toggle's mute holds after a restart of the program.
     [Fact]
     public void MuteSetInTheSettingsHoldsAfterARestart()
     {
