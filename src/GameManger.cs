@@ -277,17 +277,17 @@ public class GameManger : MonoBehaviour
                 TEMusicManger.addMusicEffect(TEAudioType.ScreenClick, "Jump", false, 1 + (MainRole.CombatJumpTimes - 1) * 0.1f);
             }
             //将玩家的动作让跟随console跳跃
-            foreach (MoveControl tempMove in RolesList)
+            foreach (MoveControl follower in RolesList)
             {
-                if (tempMove.m_roleType == 2)
+                if (follower.m_roleType == 2)
                 {
                     // The follower replays the main role's newest jump. The four lists are
                     // parallel and must stay the same length, so the last entry of each is copied
                     // together.
-                    tempMove.JumpPointList.Add(MainRole.JumpPointList[MainRole.JumpPointList.Count - 1]);
-                    tempMove.JumpMoveDirList.Add(MainRole.JumpMoveDirList[MainRole.JumpMoveDirList.Count - 1]);
-                    tempMove.JumpComTimeList.Add(MainRole.JumpComTimeList[MainRole.JumpComTimeList.Count - 1]);
-                    tempMove.JumpHighPosList.Add(MainRole.JumpHighPosList[MainRole.JumpHighPosList.Count - 1]);
+                    follower.JumpPointList.Add(MainRole.JumpPointList[MainRole.JumpPointList.Count - 1]);
+                    follower.JumpMoveDirList.Add(MainRole.JumpMoveDirList[MainRole.JumpMoveDirList.Count - 1]);
+                    follower.JumpComTimeList.Add(MainRole.JumpComTimeList[MainRole.JumpComTimeList.Count - 1]);
+                    follower.JumpHighPosList.Add(MainRole.JumpHighPosList[MainRole.JumpHighPosList.Count - 1]);
                 }
             }
         };
@@ -314,12 +314,12 @@ public class GameManger : MonoBehaviour
             // run.
             if (!isAdsRecoved || (!isPayRecoved && m_dieType != 1))
             {
-                RecoverUI re = UIManger.M_Instance.OpenUI<RecoverUI>();
-                re.Close_Btn.onClick = (obj) =>
+                RecoverUI recoverUI = UIManger.M_Instance.OpenUI<RecoverUI>();
+                recoverUI.Close_Btn.onClick = (obj) =>
                 {
-                    int gameTime = PlayDataManger.GetInst().GetGameTimes();
+                    int gameCount = PlayDataManger.GetInst().GetGameTimes();
                     //由于广告组那边的需要，每三次弹一次广告
-                    if (!isAdsRecoved && gameTime >= 3 && gameTime % 3 == 0)
+                    if (!isAdsRecoved && gameCount >= 3 && gameCount % 3 == 0)
                     {
                         ThridTargetMgr.M_Instance.PlayDaoyoudao(()=> {
                             TEPHPClient.getInstance().OnWatchAdAction(MapConfig.PlayerData.uid, null);
@@ -329,8 +329,8 @@ public class GameManger : MonoBehaviour
                     openStatisticsUI();
                 };
                 // An arrest hides the paid revive even if it is unused.
-                re.Recover_Btn.gameObject.SetActive(!isPayRecoved&&!(m_dieType==1));
-                re.Recover_Btn.onClick = (obj) =>
+                recoverUI.Recover_Btn.gameObject.SetActive(!isPayRecoved&&!(m_dieType==1));
+                recoverUI.Recover_Btn.onClick = (obj) =>
                 {
                     // With too few coins, the shop opens and nothing is spent.
                     if (MainRoleHeartNum < MapConfig.NeedRecoverNum)
@@ -365,8 +365,8 @@ public class GameManger : MonoBehaviour
 						MainUIScript.HeartNum_SN.setNumString(MainRoleHeartNum);
                         PlayDataManger.GetInst().SavePaNum(MainRoleHeartNum);
                 };
-                re.Video_Btn.gameObject.SetActive(!isAdsRecoved);
-                re.Video_Btn.onClick = (obj) =>
+                recoverUI.Video_Btn.gameObject.SetActive(!isAdsRecoved);
+                recoverUI.Video_Btn.onClick = (obj) =>
                 {
                     ThridTargetMgr.M_Instance.PlayDaoyoudao(()=> {
                         TEPHPClient.getInstance().OnWatchAdAction(MapConfig.PlayerData.uid, null);
@@ -377,7 +377,7 @@ public class GameManger : MonoBehaviour
                         isAdsRecoved = true;
                     });                   
                 };
-                re.Recover_Need_Txt.text = MapConfig.NeedRecoverNum.ToString();
+                recoverUI.Recover_Need_Txt.text = MapConfig.NeedRecoverNum.ToString();
             }
             else
             {
@@ -607,10 +607,10 @@ public class GameManger : MonoBehaviour
             if (isArrest)
             {
                 //有下一个继续测试
-                int nextVipFree = PlayDataManger.GetInst().GetNextFreeRoleId();
-                if (nextVipFree != 0)
+                int nextRoleId = PlayDataManger.GetInst().GetNextFreeRoleId();
+                if (nextRoleId != 0)
                 {
-                    m_roleSelectID = nextVipFree;
+                    m_roleSelectID = nextRoleId;
                     MainRole.ChangeSpinSkin(m_roleSelectID);
                     TEPHPClient.getInstance().switchSkinAction(MapConfig.PlayerData.uid, m_roleSelectID, null);
                 }
@@ -653,19 +653,19 @@ public class GameManger : MonoBehaviour
     /// <summary>
     /// 升层,isStart当结算界面出现后先表现升层,当电梯到达指定层数，结算界面点击后表现升层
     /// </summary>
-    private void InClimbAction(bool isStart, int moveTemp = 50)
+    private void InClimbAction(bool isStart, int climbStep = 50)
     {
         if (!isStart)
         {
             // The last step is clamped to what remains, so InClimbHigh lands on exactly 0 and the
             // climb end runs once.
-            if (InClimbHigh <= moveTemp)
+            if (InClimbHigh <= climbStep)
             {
-                moveTemp = InClimbHigh;
+                climbStep = InClimbHigh;
                 EndClimbAction();
             }
-            MainRole.JumpHighPosition += moveTemp;
-            InClimbHigh -= moveTemp;
+            MainRole.JumpHighPosition += climbStep;
+            InClimbHigh -= climbStep;
             // Floors are derived from the climbed height: JumpHighPosition / CellSpaceY,
             // truncated.
             MainRole.JumpHighTimes = (int)(MainRole.JumpHighPosition / MapConfig.CellSpaceY);
@@ -688,11 +688,11 @@ public class GameManger : MonoBehaviour
             // Height-to-x line through the first and end floors, raised 41.5 to the standing line.
             // x = (h - minHigh) / slope + firstX.
             float slope = (PassFirstFloorIn.y - PassEndFloorIn.y) / (PassFirstFloorIn.x - PassEndFloorIn.x);
-            float miniHigh = curMapControl.transform.localPosition.y + PassFirstFloorIn.y;
+            float minHigh = curMapControl.transform.localPosition.y + PassFirstFloorIn.y;
             roleAngle = Mathf.Atan2(PassEndFloorIn.y - PassFirstFloorIn.y, PassEndFloorIn.x - PassFirstFloorIn.x) * 180 / 3.1415927f;
             //当落脚点在地板上方时人物在低处时强制设置人物X坐标，否则跳跃平滑计算X坐标
-            float useHigh = MainRole.JumpHighPosition < miniHigh ? miniHigh : (MainRole.JumpHighPosition);
-            moveX = (useHigh - miniHigh) / slope + PassFirstFloorIn.x;
+            float useHigh = MainRole.JumpHighPosition < minHigh ? minHigh : (MainRole.JumpHighPosition);
+            moveX = (useHigh - minHigh) / slope + PassFirstFloorIn.x;
         }
         else if (curMapControl.mapType == MapType.Brigde)
         {
@@ -725,11 +725,11 @@ public class GameManger : MonoBehaviour
                 moveX = PassEndFloorIn.x;
                 if(InClimbHigh>0)
                 {
-                    moveTemp = (int)MapConfig.CellSpaceY;
-                    if(InClimbHigh<moveTemp)
-                        moveTemp = InClimbHigh;
-                    MainRole.JumpHighPosition += moveTemp;
-                    InClimbHigh -= moveTemp;
+                    climbStep = (int)MapConfig.CellSpaceY;
+                    if(InClimbHigh<climbStep)
+                        climbStep = InClimbHigh;
+                    MainRole.JumpHighPosition += climbStep;
+                    InClimbHigh -= climbStep;
                     // A climb that ends here ends as it does above.
                     if (InClimbHigh == 0)
                     {
@@ -887,25 +887,24 @@ public class GameManger : MonoBehaviour
         {
             yield return 0;
         }
-        List<GameObject> tempNextMap = MapLoadManger.GetInstance().AddNextRandMap(m_curMapId);
+        List<GameObject> nextMaps = MapLoadManger.GetInstance().AddNextRandMap(m_curMapId);
         //防止连续点击电梯多次添加
-        if (ChoiseMapList.Count > 0 && tempNextMap.Count > 1)
+        if (ChoiseMapList.Count > 0 && nextMaps.Count > 1)
         {
             StartCoroutine(LoadMapOne(waitTime));
             yield break;
         }
-        List<GameObject> tempNextMap2 = null;
-        List<int> tempMapIDCount2 = null;
+        List<GameObject> normalMaps = null;
+        List<int> freeMapIndexes = null;
         // A fork has several first maps. Each gets one Normal follow-up, chosen from maps of the
         // current level not already on screen or waiting in RemoveMapList.
-        if (tempNextMap.Count > 1)
+        if (nextMaps.Count > 1)
         {
-            tempNextMap2 = MapLoadManger.GetInstance().GetMapList(MapType.Normal);
-            tempMapIDCount2 = new List<int>();
-            int tempCustomLen = tempNextMap2.Count;
-            for (int i = 0; i < tempCustomLen; i++)
+            normalMaps = MapLoadManger.GetInstance().GetMapList(MapType.Normal);
+            freeMapIndexes = new List<int>();
+            for (int i = 0; i < normalMaps.Count; i++)
             {
-                tempMapIDCount2.Add(i);
+                freeMapIndexes.Add(i);
             }
             for (int i = 0; i < CurrentMapList.Count; i++)
             {
@@ -913,7 +912,7 @@ public class GameManger : MonoBehaviour
                 {
                     // Removes the value equal to mapIndex. This relies on the ids being
                     // 0..Count-1, so value and index match.
-                    tempMapIDCount2.Remove(CurrentMapList[i].mapIndex);
+                    freeMapIndexes.Remove(CurrentMapList[i].mapIndex);
                 }
             }
 
@@ -921,13 +920,13 @@ public class GameManger : MonoBehaviour
             {
                 if (RemoveMapList[i].mapType == MapType.Normal && RemoveMapList[i].mapLevel == MapLoadManger.GetInstance().Rand_MapLevel)
                 {
-                    tempMapIDCount2.Remove(RemoveMapList[i].mapIndex);
+                    freeMapIndexes.Remove(RemoveMapList[i].mapIndex);
                 }
             }
         }
-        for (int i = 0; i < tempNextMap.Count; i++)
+        for (int i = 0; i < nextMaps.Count; i++)
         {
-            MapControl tempControl = AddNewMapControl(tempNextMap[i], MapTran);
+            MapControl tempControl = AddNewMapControl(nextMaps[i], MapTran);
             if (CurrentMapList.Count == 0)
             {
                 AddNewMap(tempControl, null);
@@ -936,7 +935,7 @@ public class GameManger : MonoBehaviour
             {
                 AddNewMap(tempControl, CurrentMapList[CurrentMapList.Count - 1]);
             }
-            if (tempNextMap.Count > 1)
+            if (nextMaps.Count > 1)
             {
                 ChoiseMapList.Add(tempControl);
                 if (tempControl.mapType == MapType.Forks)
@@ -963,20 +962,20 @@ public class GameManger : MonoBehaviour
                     UnityEngine.Object mapData = null;
                     // When there are more branches than free follow-ups, the last free follow-up
                     // is reused.
-                    if (i * needRoadNum + j >= tempMapIDCount2.Count)
+                    if (i * needRoadNum + j >= freeMapIndexes.Count)
                     {
-                        mapData = tempNextMap2[tempMapIDCount2[tempMapIDCount2.Count - 1]];
+                        mapData = normalMaps[freeMapIndexes[freeMapIndexes.Count - 1]];
                     }
                     else
                     {
-                        mapData = tempNextMap2[tempMapIDCount2[i * needRoadNum + j]];
+                        mapData = normalMaps[freeMapIndexes[i * needRoadNum + j]];
                     }
 
-                    MapControl tempControl2 = AddNewMapControl(mapData, MapTran);
-                    AddNewMap(tempControl2, ChoiseMapList[ChoiseMapList.Count - 1]);
-                    ChoiseMapList.Add(tempControl2);
+                    MapControl followUpControl = AddNewMapControl(mapData, MapTran);
+                    AddNewMap(followUpControl, ChoiseMapList[ChoiseMapList.Count - 1]);
+                    ChoiseMapList.Add(followUpControl);
 
-                    StartCoroutine(ElementManger.GetInstance().AddMapElement(tempControl2, true));
+                    StartCoroutine(ElementManger.GetInstance().AddMapElement(followUpControl, true));
                     if (waitTime)
                     {
                         yield return new WaitForFixedUpdate();
@@ -1009,13 +1008,13 @@ public class GameManger : MonoBehaviour
         float EndInX = tempControl.EndInPos.x;
         // -1 when the first floor lies left of the end floor, else 1. This gives the direction the
         // cell padding grows.
-        int Tempfx = tempControl.FirstFloor.localPosition.x < tempControl.EndFloor.localPosition.x ? -1 : 1;
+        int padDir = tempControl.FirstFloor.localPosition.x < tempControl.EndFloor.localPosition.x ? -1 : 1;
         int needCell = 0;
         // A fork is anchored at the outer edge of its first floor, and its check area is one cell
         // wider.
         if (tempControl.mapType == MapType.Forks)
         {
-            FirstInX = tempControl.FirstFloor.localPosition.x + Tempfx * tempControl.FirstFloor.sizeDelta.x * 0.5f;
+            FirstInX = tempControl.FirstFloor.localPosition.x + padDir * tempControl.FirstFloor.sizeDelta.x * 0.5f;
             needCell = 1;
         }
         // Shifts the map so its anchor sits at screen centre, continuing from the previous map's
@@ -1027,29 +1026,29 @@ public class GameManger : MonoBehaviour
         if (tempControl.mapType == MapType.Brigde)
         {
             needCell = 1;
-            Vector3 fSize = new Vector3(tempControl.FirstFloor.sizeDelta.x, tempControl.FirstFloor.sizeDelta.y, 0);
-            if (Tempfx == -1)
+            Vector3 floorSize = new Vector3(tempControl.FirstFloor.sizeDelta.x, tempControl.FirstFloor.sizeDelta.y, 0);
+            if (padDir == -1)
             {
-                Vector3 tempMove = tempControl.FirstFloor.localPosition + new Vector3(MapConfig.CellSpaceX * needCell * Tempfx, -fSize.y * 0.5f);
-                Vector2 tempSize = new Vector2(tempControl.FirstFloor.sizeDelta.x * 0.5f + MapConfig.CellSpaceX * needCell, 10 * MapConfig.CellSpaceY);
+                Vector3 rectOffset = tempControl.FirstFloor.localPosition + new Vector3(MapConfig.CellSpaceX * needCell * padDir, -floorSize.y * 0.5f);
+                Vector2 rectSize = new Vector2(tempControl.FirstFloor.sizeDelta.x * 0.5f + MapConfig.CellSpaceX * needCell, 10 * MapConfig.CellSpaceY);
                 // The check area is always 10 floors tall. For a bridge it covers half the first
                 // floor plus the padding cells on the entry side.
-                tempControl.CherkRect = new Rect(tempControl.transform.localPosition + tempMove, tempSize);
+                tempControl.CherkRect = new Rect(tempControl.transform.localPosition + rectOffset, rectSize);
             }
             else
             {
-                Vector3 tempMove = tempControl.FirstFloor.localPosition - fSize * 0.5f;
-                Vector2 tempSize = new Vector2(tempControl.FirstFloor.sizeDelta.x * 0.5f + MapConfig.CellSpaceX * needCell, 10 * MapConfig.CellSpaceY);
-                tempControl.CherkRect = new Rect(tempControl.transform.localPosition + tempMove, tempSize);
+                Vector3 rectOffset = tempControl.FirstFloor.localPosition - floorSize * 0.5f;
+                Vector2 rectSize = new Vector2(tempControl.FirstFloor.sizeDelta.x * 0.5f + MapConfig.CellSpaceX * needCell, 10 * MapConfig.CellSpaceY);
+                tempControl.CherkRect = new Rect(tempControl.transform.localPosition + rectOffset, rectSize);
             }
 
         }
         else
         {
-            Vector3 fSize = new Vector3(tempControl.FirstFloor.sizeDelta.x, tempControl.FirstFloor.sizeDelta.y, 0);
-            Vector3 tempMove = tempControl.FirstFloor.localPosition - fSize * 0.5f + new Vector3(Tempfx == -1 ? MapConfig.CellSpaceX * needCell * Tempfx : 0, 0);
-            Vector2 tempSize = new Vector2(tempControl.FirstFloor.sizeDelta.x + MapConfig.CellSpaceX * needCell, 10 * MapConfig.CellSpaceY);
-            tempControl.CherkRect = new Rect(tempControl.transform.localPosition + tempMove, tempSize);
+            Vector3 floorSize = new Vector3(tempControl.FirstFloor.sizeDelta.x, tempControl.FirstFloor.sizeDelta.y, 0);
+            Vector3 rectOffset = tempControl.FirstFloor.localPosition - floorSize * 0.5f + new Vector3(padDir == -1 ? MapConfig.CellSpaceX * needCell * padDir : 0, 0);
+            Vector2 rectSize = new Vector2(tempControl.FirstFloor.sizeDelta.x + MapConfig.CellSpaceX * needCell, 10 * MapConfig.CellSpaceY);
+            tempControl.CherkRect = new Rect(tempControl.transform.localPosition + rectOffset, rectSize);
         }
 
         //这次平台的最高位置，为了防止出现空平台后随后一层找不到位置，这边需要用首尾坐标连线，得到小于当前层序号的最高层做为平台位置，这样能保证最近的地板平台能够选到
@@ -1060,7 +1059,7 @@ public class GameManger : MonoBehaviour
     /// <summary>
     /// 添加平台对象，回收池
     /// </summary>
-    private MapControl AddNewMapControl(UnityEngine.Object data, Transform ObjParent)
+    private MapControl AddNewMapControl(UnityEngine.Object data, Transform parent)
     {
         // Pooled maps are reused by prefab name. Instances are renamed to the prefab name so
         // AddCycleObject files them under the same key.
@@ -1068,7 +1067,7 @@ public class GameManger : MonoBehaviour
 
         if (tempControl == null)
         {
-            GameObject go = Instantiate(data, ObjParent) as GameObject;
+            GameObject go = Instantiate(data, parent) as GameObject;
             go.transform.localScale = Vector3.one;
             go.name = data.name;
             tempControl = go.GetComponent<MapControl>();
@@ -1156,9 +1155,9 @@ public class GameManger : MonoBehaviour
                             ElementManger.GetInstance().RemoveElement(tempEffectObj);
                         });
                         tempEffectObj.transform.SetSiblingIndex(beHitTran.GetSiblingIndex() + 1);
-                        SkeletonGraphic tempAnimation1 = tempEffectObj.transform.Find("SK").GetComponent<SkeletonGraphic>();
-                        tempAnimation1.AnimationState.ClearTracks();
-                        tempAnimation1.AnimationState.SetAnimation(0, "act_cesuo", false);
+                        SkeletonGraphic skeleton = tempEffectObj.transform.Find("SK").GetComponent<SkeletonGraphic>();
+                        skeleton.AnimationState.ClearTracks();
+                        skeleton.AnimationState.SetAnimation(0, "act_cesuo", false);
 
                         TEMusicManger.addMusicEffect(TEAudioType.ScreenClick, "item_closestool", false);
                     }
@@ -1174,9 +1173,9 @@ public class GameManger : MonoBehaviour
                             ElementManger.GetInstance().RemoveElement(tempEffectObj);
                         });
                         tempEffectObj.transform.SetSiblingIndex(beHitTran.GetSiblingIndex() + 1);
-                        SkeletonGraphic tempAnimation1 = tempEffectObj.transform.Find("SK").GetComponent<SkeletonGraphic>();
-                        tempAnimation1.AnimationState.ClearTracks();
-                        tempAnimation1.AnimationState.SetAnimation(0, "act_slt", false);
+                        SkeletonGraphic skeleton = tempEffectObj.transform.Find("SK").GetComponent<SkeletonGraphic>();
+                        skeleton.AnimationState.ClearTracks();
+                        skeleton.AnimationState.SetAnimation(0, "act_slt", false);
                         TEMusicManger.addMusicEffect(TEAudioType.ScreenClick, "item_water", false);
                     }
                 }
@@ -1191,9 +1190,9 @@ public class GameManger : MonoBehaviour
                             ElementManger.GetInstance().RemoveElement(tempEffectObj);
                         });
                         tempEffectObj.transform.SetSiblingIndex(beHitTran.GetSiblingIndex() + 1);
-                        SkeletonGraphic tempAnimation1 = tempEffectObj.transform.Find("SK").GetComponent<SkeletonGraphic>();
-                        tempAnimation1.AnimationState.ClearTracks();
-                        tempAnimation1.AnimationState.SetAnimation(0, "sushe_am_01", false);
+                        SkeletonGraphic skeleton = tempEffectObj.transform.Find("SK").GetComponent<SkeletonGraphic>();
+                        skeleton.AnimationState.ClearTracks();
+                        skeleton.AnimationState.SetAnimation(0, "sushe_am_01", false);
                     }
                 }
                 else if (beHitTran.name == "wall_2_2_7")
@@ -1357,7 +1356,7 @@ public class GameManger : MonoBehaviour
             {
                 // The text after "Jail_Girl_" picks the door type: 1 opens a door, 2 opens an iron
                 // gate.
-                int ja = int.Parse(beHitTran.name.Substring("Jail_Girl_".Length));
+                int doorType = int.Parse(beHitTran.name.Substring("Jail_Girl_".Length));
                 BoxCollider tempBox = beHitTran.GetComponent<BoxCollider>();
                 if (tempBox)
                     tempBox.enabled = false;
@@ -1365,11 +1364,11 @@ public class GameManger : MonoBehaviour
                 // The skin id is read from the name of RecordSkin's first child.
                 int skinId = int.Parse(beHitTran.Find("RecordSkin").GetChild(0).name);
                 ElementManger.GetInstance().PlayGirlAction(beHitTran.Find("Girl").gameObject, "act_rescue_" + skinId + "_01", true);
-                if (ja == 1)
+                if (doorType == 1)
                 {
                     ElementManger.GetInstance().PlayElementAction(beHitTran.Find("Door").gameObject, "action_prison_open_door", false);
                 }
-                else if (ja == 2)
+                else if (doorType == 2)
                 {
                     ElementManger.GetInstance().PlayElementAction(beHitTran.Find("Door").gameObject, "action_prison_iron_gate", false);
                 }
@@ -1416,12 +1415,12 @@ public class GameManger : MonoBehaviour
     /// <summary>
     /// 主角抓到好吃的
     /// </summary>
-    private void AddHeartNum(int num, Transform beHitTran, MapControl tempControl, bool bReward=false)
+    private void AddHeartNum(int coins, Transform beHitTran, MapControl tempControl, bool bReward=false)
     {
         //爬的表现
-        Vector3 tempPos = beHitTran.position;
-        GameObject tempEffectObj = ElementManger.GetInstance().getEffElement("E_papa_01", MapEffTran, tempPos);
-        tempEffectObj.transform.DOMove(tempPos, 0.6f).SetEase(Ease.InBack).OnComplete(() => {
+        Vector3 hitPos = beHitTran.position;
+        GameObject tempEffectObj = ElementManger.GetInstance().getEffElement("E_papa_01", MapEffTran, hitPos);
+        tempEffectObj.transform.DOMove(hitPos, 0.6f).SetEase(Ease.InBack).OnComplete(() => {
             tempEffectObj.SetActive(false);
             ElementManger.GetInstance().RemoveElement(tempEffectObj);
         });
@@ -1431,8 +1430,8 @@ public class GameManger : MonoBehaviour
         if (beHitTran.name == "Laoshi")
         {
             List<GameObject> dieList = ElementManger.GetInstance().getMapCycleList(tempControl);
-            GameObject tempEffElement = ElementManger.GetInstance().getElement("RolePrefab/", "Laoshi_die", MapRolesTran, tempPos, true);
-            dieList.Add(tempEffElement);
+            GameObject laoshiBody = ElementManger.GetInstance().getElement("RolePrefab/", "Laoshi_die", MapRolesTran, hitPos, true);
+            dieList.Add(laoshiBody);
         }
         else if (beHitTran.name.Contains("StudentGirl"))
         {
@@ -1445,14 +1444,14 @@ public class GameManger : MonoBehaviour
             // The rename stops StartsWith("StudentGirl_") from matching again, so she cannot be
             // touched twice.
             beHitTran.name = "StudentGirl";//用这个来标记倒地不能再爬
-            MoveControl tempMC = beHitTran.GetComponent<MoveControl>();
+            MoveControl girlMove = beHitTran.GetComponent<MoveControl>();
             // Only running girls are in RolesList. Their body goes to the map's cycle list so it
             // is recycled with the map.
-            if (RolesList.Contains(tempMC))
+            if (RolesList.Contains(girlMove))
             {
                 List<GameObject> dieList = ElementManger.GetInstance().getMapCycleList(tempControl);
                 dieList.Add(beHitTran.gameObject);
-                RolesList.Remove(tempMC);
+                RolesList.Remove(girlMove);
             }
 
             AchievementInfo achInfo1= AchievementInfo.AddFindGirlValue(id);
@@ -1494,19 +1493,19 @@ public class GameManger : MonoBehaviour
         #endregion
 
         MainRolePaGrilNum++;
-        float lastTime = Time.realtimeSinceStartup;
+        float touchTime = Time.realtimeSinceStartup;
 
         // Counts touches that fall within FivePaEffectLimitTime seconds of the first one in the
         // run. A touch outside the window starts a new run at 1. For example, with a limit of 5
         // times, the fifth quick touch plays act_bq2 and resets the count.
-        if (FivePaStartTime == 0 || (FivePaStartTime > 0 && lastTime - FivePaStartTime <= MapConfig.FivePaEffectLimitTime))
+        if (FivePaStartTime == 0 || (FivePaStartTime > 0 && touchTime - FivePaStartTime <= MapConfig.FivePaEffectLimitTime))
         {
-            if (FivePaStartTime == 0) FivePaStartTime = lastTime;
+            if (FivePaStartTime == 0) FivePaStartTime = touchTime;
             FivePaRecodeTime++;
         }
         else
         {
-            FivePaStartTime = lastTime;
+            FivePaStartTime = touchTime;
             FivePaRecodeTime = 1;
         }
         // Resetting to 0 rather than 1 means the next touch starts counting again without moving
@@ -1521,18 +1520,18 @@ public class GameManger : MonoBehaviour
         // frame.
         if (bReward)
         {
-            MainRolePaSonNum += num;
-            MainRoleHeartNum += num;
+            MainRolePaSonNum += coins;
+            MainRoleHeartNum += coins;
             //物品增加表现
             Transform HeartTran = UIManger.M_Instance.GetUI<MainUI>().Heart_Tran;
             Transform EffTran = UIManger.M_Instance.GetUI<MainUI>().Effect_Tran;
             // The flying coin starts at the touch point relative to the camera and flies to the
             // coin icon.
-            Vector3 pos = tempPos - CameraCatch.transform.position;
-            GameObject tempEffectObj1 = ElementManger.GetInstance().getElement("Heart", EffTran, pos, true);
-            tempEffectObj1.transform.DOMove(HeartTran.position, 1).SetEase(Ease.InBack).OnComplete(() => {
-                tempEffectObj1.SetActive(false);
-                ElementManger.GetInstance().RemoveElement(tempEffectObj1);
+            Vector3 pos = hitPos - CameraCatch.transform.position;
+            GameObject coinObj = ElementManger.GetInstance().getElement("Heart", EffTran, pos, true);
+            coinObj.transform.DOMove(HeartTran.position, 1).SetEase(Ease.InBack).OnComplete(() => {
+                coinObj.SetActive(false);
+                ElementManger.GetInstance().RemoveElement(coinObj);
                 HeartTran.DOShakeScale(0.5f, new Vector3(1.2f, 1.2f, 1), 10, 90).OnComplete(() => {
                     HeartTran.localEulerAngles = Vector3.zero;
                     HeartTran.localScale = Vector3.one;
@@ -1773,21 +1772,21 @@ public class GameManger : MonoBehaviour
         // skip entries.
         for (int i = 0; i < EnemyList.Count;)
         {
-            EnemyControl tempRole = EnemyList[i];
+            EnemyControl enemy = EnemyList[i];
             // Touching the main role counts as a touch with no reward flag, so it never pays a
             // coin.
-            if (StaticDataManger.isRectOverlap(tempRole.roleRect, MainRole.roleRect))
+            if (StaticDataManger.isRectOverlap(enemy.roleRect, MainRole.roleRect))
             {
                 EnemyList.RemoveAt(i);
-                RemoveJumpEnemyEffect(tempRole);
-                AddHeartNum(1, tempRole.transform, tempRole.InMapControl);
+                RemoveJumpEnemyEffect(enemy);
+                AddHeartNum(1, enemy.transform, enemy.InMapControl);
                 continue;
             }
             // DoLogic returning true means the enemy is finished and is faded out.
-            if (tempRole.DoLogic())
+            if (enemy.DoLogic())
             {
                 EnemyList.RemoveAt(i);
-                RemoveJumpEnemyEffect(tempRole);
+                RemoveJumpEnemyEffect(enemy);
             }
             else
             {
@@ -1799,11 +1798,11 @@ public class GameManger : MonoBehaviour
     /// <summary>
     /// 敌方角色移除
     /// </summary>
-    private void RemoveJumpEnemyEffect(EnemyControl tempRole)
+    private void RemoveJumpEnemyEffect(EnemyControl enemy)
     {
-        tempRole.StopAction();
-        tempRole.roleSpin.DOFade(0, 1).OnComplete(() => {
-            ElementManger.GetInstance().RemoveElement(tempRole.gameObject);
+        enemy.StopAction();
+        enemy.roleSpin.DOFade(0, 1).OnComplete(() => {
+            ElementManger.GetInstance().RemoveElement(enemy.gameObject);
         });
     }
 
@@ -1878,16 +1877,16 @@ public class GameManger : MonoBehaviour
     {
         for (int i = 0; i < checkMapAry.Count; i++)
         {
-            MapControl TempMapControl = checkMapAry[i];
+            MapControl mapControl = checkMapAry[i];
             // A map is chosen only when its check rect fully contains the role's rect. The first
             // match wins.
-            if (isMapContainRole(TempMapControl.CherkRect, MainRole.roleRect))
+            if (isMapContainRole(mapControl.CherkRect, MainRole.roleRect))
             {
                 // Fork maps are always re-chosen, so the branch resolves even if the role was
                 // already marked on that map.
-                if (MainRole.m_curMapCtrl != TempMapControl || forceChoice)
+                if (MainRole.m_curMapCtrl != mapControl || forceChoice)
                 {
-                    ChangeRoleMap(TempMapControl);
+                    ChangeRoleMap(mapControl);
                 }
                 break;
             }
@@ -1897,44 +1896,44 @@ public class GameManger : MonoBehaviour
     /// <summary>
     /// 进入下一个平台
     /// </summary>
-    private void ChangeRoleMap(MapControl TempMapControl)
+    private void ChangeRoleMap(MapControl mapControl)
     {
         if (CurrentMapList.Contains(MainRole.m_curMapCtrl))
         {
             RemoveMapList.Add(MainRole.m_curMapCtrl);
             CurrentMapList.Remove(MainRole.m_curMapCtrl);
         }
-        MainRole.m_curMapCtrl = TempMapControl;
+        MainRole.m_curMapCtrl = mapControl;
         if (ChoiseMapList.Count > 0)
         {
             // ChoiseMapList is laid out branch by branch: each branch's first map, then its
             // needRoadNum follow-up maps. Stepping by Count/2 walks branch starts when there are
-            // two branches. For example, Count 4 gives Len1 2, so the branch starts are 0 and 2,
+            // two branches. For example, Count 4 gives branchLen 2, so the branch starts are 0 and 2,
             // and the map checked is the follow-up at j+1.
-            int Len1 = ChoiseMapList.Count / 2;
-            int tempIndex = -1;
-            for (int j = 0; j < ChoiseMapList.Count; j += Len1)
+            int branchLen = ChoiseMapList.Count / 2;
+            int branchStart = -1;
+            for (int j = 0; j < ChoiseMapList.Count; j += branchLen)
             {
-                if (ChoiseMapList[j + 1] == TempMapControl)
+                if (ChoiseMapList[j + 1] == mapControl)
                 {
-                    tempIndex = j;
+                    branchStart = j;
                     break;
                 }
             }
-            if (tempIndex != -1)
+            if (branchStart != -1)
             {
                 // Of the chosen branch, only the maps after its first move into CurrentMapList.
-                for (int j = 1; j < Len1; j++)
+                for (int j = 1; j < branchLen; j++)
                 {
-                    CurrentMapList.Add(ChoiseMapList[tempIndex + j]);
+                    CurrentMapList.Add(ChoiseMapList[branchStart + j]);
                 }
                 for (int j = 0; j < ChoiseMapList.Count; j++)
                 {
                     // The chosen branch's first map joins RemoveMapList because the role may still
                     // stand on it. Every map of the other branch goes straight back to the pool.
-                    if (j <= tempIndex || j > tempIndex + Len1 - 1)
+                    if (j <= branchStart || j > branchStart + branchLen - 1)
                     {
-                        if (j == tempIndex)
+                        if (j == branchStart)
                         {
                             RemoveMapList.Add(ChoiseMapList[j]);
                         }
