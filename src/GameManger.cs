@@ -539,7 +539,7 @@ public class GameManger : MonoBehaviour
                 MainRole = ElementManger.GetInstance().getElement("RolePrefab/", "MainRole", RolesTran, MainRolePos, false).GetComponent<MoveControl>();
                 MainRole.m_roleType = 1;
                 MoveControl.m_tMainRole = MainRole.transform;
-                MainRole.SetRoleSize(new Vector2(36, 70));
+                MainRole.SetRoleSize(new Vector2(36, MapConfig.RoleSizeY));
                 RolesList.Add(MainRole);
             }
             else
@@ -689,7 +689,7 @@ public class GameManger : MonoBehaviour
             // x = (h - minHigh) / slope + firstX.
             float slope = (PassFirstFloorIn.y - PassEndFloorIn.y) / (PassFirstFloorIn.x - PassEndFloorIn.x);
             float minHigh = curMapControl.transform.localPosition.y + PassFirstFloorIn.y;
-            roleAngle = Mathf.Atan2(PassEndFloorIn.y - PassFirstFloorIn.y, PassEndFloorIn.x - PassFirstFloorIn.x) * 180 / 3.1415927f;
+            roleAngle = Mathf.Atan2(PassEndFloorIn.y - PassFirstFloorIn.y, PassEndFloorIn.x - PassFirstFloorIn.x) * 180 / Mathf.PI;
             //当落脚点在地板上方时人物在低处时强制设置人物X坐标，否则跳跃平滑计算X坐标
             float useHigh = MainRole.JumpHighPosition < minHigh ? minHigh : (MainRole.JumpHighPosition);
             moveX = (useHigh - minHigh) / slope + PassFirstFloorIn.x;
@@ -700,7 +700,7 @@ public class GameManger : MonoBehaviour
             Vector3 PassFirstFloorIn = curMapControl.FirstFloor.localPosition + new Vector3(curMapControl.FirstFloor.sizeDelta.x / 2, 41.5f, 0);
             Vector3 PassEndFloorIn = curMapControl.EndFloor.localPosition + new Vector3(0, 41.5f, 0);
             float slope = (PassFirstFloorIn.y - PassEndFloorIn.y) / (PassFirstFloorIn.x - PassEndFloorIn.x);
-            roleAngle = Mathf.Atan2(PassEndFloorIn.y - PassFirstFloorIn.y, PassEndFloorIn.x - PassFirstFloorIn.x) * 180 / 3.1415927f;
+            roleAngle = Mathf.Atan2(PassEndFloorIn.y - PassFirstFloorIn.y, PassEndFloorIn.x - PassFirstFloorIn.x) * 180 / Mathf.PI;
             //桥梁这边需要每帧计算X坐标
             float useHigh = MainRole.JumpHighTimes * MapConfig.CellSpaceY;
             moveX = (useHigh - (curMapControl.transform.localPosition.y + PassFirstFloorIn.y)) / slope + PassFirstFloorIn.x;
@@ -1548,7 +1548,7 @@ public class GameManger : MonoBehaviour
     private void AddEnemy(int moveDir, Vector3 pos, MapControl mapControl)
     {
         MoveControl tempRole = ElementManger.GetInstance().getElement("RolePrefab/", "FollowRole", RolesTran, pos, true).GetComponent<MoveControl>();
-        tempRole.SetRoleSize(new Vector2(36, 70));
+        tempRole.SetRoleSize(new Vector2(36, MapConfig.RoleSizeY));
         RolesList.Add(tempRole);
         tempRole.m_roleType = 0;
         tempRole.m_curMapCtrl = mapControl;
@@ -1677,7 +1677,7 @@ public class GameManger : MonoBehaviour
     public GameObject AddRunGril(Vector3 postion, bool isWorld, List<int> openGirls)
     {
         MoveControl tempRole = ElementManger.GetInstance().getElement("RolePrefab/", "StudentGirl", RolesTran, postion, isWorld).GetComponent<MoveControl>();
-        tempRole.SetRoleSize(new Vector2(36, 70));
+        tempRole.SetRoleSize(new Vector2(36, MapConfig.RoleSizeY));
         BoxCollider tempBox= tempRole.GetComponent<BoxCollider>();
         tempBox.enabled = true;
         int r = StaticDataManger.getRandomNum(0, openGirls.Count);
@@ -1701,7 +1701,7 @@ public class GameManger : MonoBehaviour
     public GameObject AddPatrolPolice(Vector3 postion)
     {
         MoveControl tempRole = ElementManger.GetInstance().getElement("RolePrefab/", "PatrolPolice", RolesTran, postion, false).GetComponent<MoveControl>();
-        tempRole.SetRoleSize(new Vector2(36, 70));
+        tempRole.SetRoleSize(new Vector2(36, MapConfig.RoleSizeY));
         RolesList.Add(tempRole);
         tempRole.m_roleType = 4;
         tempRole.m_curMapCtrl = null;
@@ -1713,7 +1713,7 @@ public class GameManger : MonoBehaviour
     public GameObject AddScareRunGril(Vector3 postion, bool isWorld, List<int> openGirls)
     {
         MoveControl tempRole = ElementManger.GetInstance().getElement("RolePrefab/", "StudentGirl", RolesTran, postion, isWorld).GetComponent<MoveControl>();
-        tempRole.SetRoleSize(new Vector2(36, 70));
+        tempRole.SetRoleSize(new Vector2(36, MapConfig.RoleSizeY));
         BoxCollider tempBox = tempRole.GetComponent<BoxCollider>();
         tempBox.enabled = true;
         int r = StaticDataManger.getRandomNum(0, openGirls.Count);
@@ -1746,7 +1746,7 @@ public class GameManger : MonoBehaviour
             return;
         }
         MoveControl tempRole = ElementManger.GetInstance().getElement("RolePrefab/", "FollowRole", RolesTran, Vector3.zero, true).GetComponent<MoveControl>();
-        tempRole.SetRoleSize(new Vector2(36, 70));
+        tempRole.SetRoleSize(new Vector2(36, MapConfig.RoleSizeY));
         tempRole.ChangeSkinMode(FollowRoleNormalAsset);
         RolesList.Add(tempRole);
         tempRole.m_roleType = 2;
