@@ -2088,9 +2088,9 @@ public class GameManger : MonoBehaviour
             TEMusicManger.addMusicEffect(TEAudioType.ScreenClick, "prison_bomb", false);
 
             // Larger payouts release coins faster, 0.03 s apart instead of 0.05 s.
-            float spliceTime = 0.05f;
+            float coinInterval = 0.05f;
             if (count > 15)
-                spliceTime = 0.03f;
+                coinInterval = 0.03f;
             for (int i = 0; i < count; i++)
             {
                 var HeartTran = UIManger.M_Instance.GetUI<MainUI>().Heart_Tran;
@@ -2122,7 +2122,7 @@ public class GameManger : MonoBehaviour
                     }
 					UIManger.M_Instance.GetUI<MainUI>().HeartNum_SN.setNumString(MainRoleHeartNum);
                 });
-                yield return new WaitForSeconds(spliceTime);
+                yield return new WaitForSeconds(coinInterval);
             }
         }
         yield return false;
