@@ -48,10 +48,10 @@ public class ElementManger
         {
             if (MapInfo.allMapInfo[i].isopen == 1)
             {
-                Sprite[] tempSprite = Resources.LoadAll<Sprite>("ElementSprite/" + MapInfo.allMapInfo[i].id.ToString() + "/Normal");
-                MapWinSprite.Add(MapInfo.allMapInfo[i].id, tempSprite);
-                Sprite[] tempSpriteD = Resources.LoadAll<Sprite>("ElementSprite/" + MapInfo.allMapInfo[i].id.ToString() + "/GongDi");
-                MapGDSprite.Add(MapInfo.allMapInfo[i].id, tempSpriteD);
+                Sprite[] normalSprites = Resources.LoadAll<Sprite>("ElementSprite/" + MapInfo.allMapInfo[i].id.ToString() + "/Normal");
+                MapWinSprite.Add(MapInfo.allMapInfo[i].id, normalSprites);
+                Sprite[] gongDiSprites = Resources.LoadAll<Sprite>("ElementSprite/" + MapInfo.allMapInfo[i].id.ToString() + "/GongDi");
+                MapGDSprite.Add(MapInfo.allMapInfo[i].id, gongDiSprites);
             }
         }
     }
@@ -164,25 +164,25 @@ public class ElementManger
     /// <summary>
     /// 获取UI元素
     /// </summary>
-    /// <param name="obj"></param>
+    /// <param name="prefab"></param>
     /// <param name="parent"></param>
     /// <param name="pos"></param>
     /// <returns></returns>
-    public GameObject getElement(GameObject obj , Transform parent , Vector3 pos , bool isWorldPos = true)
+    public GameObject getElement(GameObject prefab , Transform parent , Vector3 pos , bool isWorldPos = true)
     {
         GameObject tempElement = null;
         List<GameObject> tempList = null;
         // Takes from the front of the pool by name. A pooled object keeps the parent it was
         // created with, so parent applies only to new instances.
-        if (AllElementDIC.TryGetValue(obj.name, out tempList) && tempList.Count > 0)
+        if (AllElementDIC.TryGetValue(prefab.name, out tempList) && tempList.Count > 0)
         {
             tempElement = tempList[0];
             tempList.RemoveAt(0);
         }
         if (tempElement == null)
         {
-            tempElement = GameObject.Instantiate(obj);
-            tempElement.name = obj.name;
+            tempElement = GameObject.Instantiate(prefab);
+            tempElement.name = prefab.name;
             tempElement.transform.SetParent(parent);
         }
         tempElement.transform.localScale = Vector3.one;
@@ -302,14 +302,14 @@ public class ElementManger
         // Draws from index changIndex up, so the first changIndex entries are never picked again.
         // The picked cell is then moved to the front and changIndex grows by one, which fences it
         // off for later draws in the same list.
-        int tempChange = StaticDataManger.getRandomNum(changIndex, WinList.Count);
-        MapBGInfo tempBG = WinList[tempChange];
+        int pickIndex = StaticDataManger.getRandomNum(changIndex, WinList.Count);
+        MapBGInfo tempBG = WinList[pickIndex];
         // The cell's world offset plus the map's local position plus LookPostion gives the
         // element's position local to showTran. The result is applied with isWorldPos false.
         Vector3 tempPostion = MapConfig.getWorldPos(tempBG.unitPos) + tempControl.transform.localPosition + LookPostion;
         GameObject tempGO = getElement(path, ElementName, showTran, tempPostion, false);
         CycleList.Add(tempGO);
-        WinList.RemoveAt(tempChange);
+        WinList.RemoveAt(pickIndex);
         // The list keeps its count. Chosen cells gather at the front in the order they were
         // picked, so a caller can bound remaining picks by WinList.Count - changIndex.
         WinList.Insert(0, tempBG);
@@ -321,11 +321,11 @@ public class ElementManger
     /// Same pick-and-move-to-front rule as GetRandomElement, but only the chosen cell is returned
     /// and nothing is spawned.
     /// </summary>
-    private MapBGInfo GetRandomElment(ref List<MapBGInfo> WinList, ref int changIndex)
+    private MapBGInfo GetRandomCell(ref List<MapBGInfo> WinList, ref int changIndex)
     {
-        int tempChange = StaticDataManger.getRandomNum(changIndex, WinList.Count);
-        MapBGInfo tempBG = WinList[tempChange];
-        WinList.RemoveAt(tempChange);
+        int pickIndex = StaticDataManger.getRandomNum(changIndex, WinList.Count);
+        MapBGInfo tempBG = WinList[pickIndex];
+        WinList.RemoveAt(pickIndex);
         WinList.Insert(0, tempBG);
         changIndex++;
         return tempBG;
@@ -341,7 +341,7 @@ public class ElementManger
         // on one floor does not stack objects.
         RemoveMapElement(mapControl);
         int curmapid = PlayDataManger.GetInst().GetCurMapId();
-        Sprite[] MapWinList = mapControl.mapType == MapType.GongDi ? this.MapGDSprite[curmapid] : this.MapWinSprite[curmapid];
+        Sprite[] winSprites = mapControl.mapType == MapType.GongDi ? this.MapGDSprite[curmapid] : this.MapWinSprite[curmapid];
         List<GameObject> tempMapCycleObjList = getMapCycleList(mapControl);
         List<MapBGInfo> tempMapWinList = new List<MapBGInfo>();
         List<Image> tempWinImgList = new List<Image>();
@@ -359,13 +359,13 @@ public class ElementManger
         
         for (int i = 0; i < mapControl.BlankList.Count; i++)
         {
-            RectTransform tempFloor = mapControl.BlankList[i];
-            Vector3 tempPostion = mapControl.transform.localPosition + tempFloor.localPosition;
-            RectTransform tempHeiBanImg = getElement("BlankImage", GameManger.M_Instance.MapBlankTran, tempPostion, false).GetComponent<RectTransform>();
+            RectTransform blankSpot = mapControl.BlankList[i];
+            Vector3 tempPostion = mapControl.transform.localPosition + blankSpot.localPosition;
+            RectTransform blankImg = getElement("BlankImage", GameManger.M_Instance.MapBlankTran, tempPostion, false).GetComponent<RectTransform>();
             // Four units larger than the blank spot, so neighbouring blanks overlap and leave no
             // seam.
-            tempHeiBanImg.sizeDelta = tempFloor.sizeDelta + new Vector2(4, 4);
-            tempMapCycleObjList.Add(tempHeiBanImg.gameObject);
+            blankImg.sizeDelta = blankSpot.sizeDelta + new Vector2(4, 4);
+            tempMapCycleObjList.Add(blankImg.gameObject);
         }
         bool isSafeLevel = false;
         int safeGenGold = 0;
@@ -377,7 +377,7 @@ public class ElementManger
             // other floors use the normal level background.
             if (curmapid == 30002 && (MapHigh == 100 || MapHigh == 300 || MapHigh == 500 || MapHigh == 700 || MapHigh == 900 || MapHigh == 1100 || MapHigh == 1300 || MapHigh == 1500))
             {
-                Vector3 bgPos = mapControl.FirstFloor.localPosition + new Vector3(0, 41.5f, 0);
+                Vector3 bgPos = mapControl.FirstFloor.localPosition + new Vector3(0, MapConfig.CellSpaceY / 2f, 0);
                 GameObject safeBoxObj = getMapElement(curmapid, "SafeBG_" + curmapid, GameManger.M_Instance.MapBGTran, bgPos + mapControl.transform.localPosition , false);
                 tempMapCycleObjList.Add(safeBoxObj);
                 safeBoxObj.GetComponent<RectTransform>().sizeDelta = new Vector2(mapControl.FirstFloor.sizeDelta.x, MapConfig.CellSpaceY);
@@ -405,7 +405,7 @@ public class ElementManger
             }
             else
             {
-                Vector3 bgPos = mapControl.FirstFloor.localPosition + new Vector3(0, 41.5f, 0);
+                Vector3 bgPos = mapControl.FirstFloor.localPosition + new Vector3(0, MapConfig.CellSpaceY / 2f, 0);
                 GameObject levelBGObj = getMapElement(curmapid, "LevelBG_" + curmapid, GameManger.M_Instance.MapBGTran, bgPos + mapControl.transform.localPosition, false);
                 tempMapCycleObjList.Add(levelBGObj);
                 levelBGObj.GetComponent<RectTransform>().sizeDelta = new Vector2(mapControl.FirstFloor.sizeDelta.x, MapConfig.CellSpaceY);
@@ -415,8 +415,8 @@ public class ElementManger
             {
                 Vector3 floorPos = BGTran.localPosition - new Vector3(mapControl.FirstFloor.sizeDelta.x * 0.5f, 0, 0);
                 GameObject spriteNumObj = getElement("SpriteNum", GameManger.M_Instance.MapFloorNumTran, floorPos, false);
-                UISpriteNum tempUI = spriteNumObj.GetComponent<UISpriteNum>();
-                tempUI.setNumString(MapHigh);
+                UISpriteNum floorNum = spriteNumObj.GetComponent<UISpriteNum>();
+                floorNum.setNumString(MapHigh);
                 tempMapCycleObjList.Add(spriteNumObj);
             }
         }
@@ -450,7 +450,7 @@ public class ElementManger
             {
                 tempWinImgList.Add(tempImg);
             }
-            tempImg.overrideSprite = MapWinList[0];
+            tempImg.overrideSprite = winSprites[0];
             tempImg.SetNativeSize();
             tempMapCycleObjList.Add(tempImg.gameObject);
             // Cells on row 0 are drawn but kept out of the prop and run lists.
@@ -491,12 +491,12 @@ public class ElementManger
             {
                 if (tempBG.dir_accmt.y == 1)
                 {
-                    float tempBGPoy = tempBG.unitPos.x;
+                    float cellX = tempBG.unitPos.x;
                     MapBGInfo tempLstBG = tempHeiBanList[tempHeiBanList.Count - 1];
                     // When the cell is adjacent to the last run entry, it is appended, so earlier
                     // entries become valid two-cell starts. Otherwise the run restarts at this
                     // cell.
-                    if (tempBGPoy - tempLstBG.unitPos.x == 1)
+                    if (cellX - tempLstBG.unitPos.x == 1)
                     {
                         tempHeiBanList.Add(tempBG);
                     }
@@ -520,7 +520,7 @@ public class ElementManger
         for (int i = 0; i < tempHeiBanHasNum; i++)
         {
             int tempBanIndex = StaticDataManger.getRandomNum(0, tempWinImgList.Count);
-            tempWinImgList[tempBanIndex].overrideSprite = MapWinList[StaticDataManger.getRandomNum(1, MapWinList.Length)];
+            tempWinImgList[tempBanIndex].overrideSprite = winSprites[StaticDataManger.getRandomNum(1, winSprites.Length)];
             tempWinImgList.RemoveAt(tempBanIndex);
         }
 
@@ -595,8 +595,8 @@ public class ElementManger
                     // tempHeiBanList holds the left cells of runs of two or more full windows on a
                     // row, so a two-cell prop fits there; a floor without such a run gets no prop.
                     int randomBan = StaticDataManger.getRandomNum(0, tempHeiBanList.Count);
-                    MapBGInfo tempBGTran = tempHeiBanList[randomBan];
-                    Vector3 tempPostion = MapConfig.getWorldPos(tempBGTran.unitPos) + mapControl.transform.localPosition + LookPostion;
+                    MapBGInfo cell = tempHeiBanList[randomBan];
+                    Vector3 tempPostion = MapConfig.getWorldPos(cell.unitPos) + mapControl.transform.localPosition + LookPostion;
                     // Shifted half a cell to the right so it sits centred across the two adjacent
                     // cells.
                     GameObject tempObj = getMapElement(curmapid, "wall_2_1_1", GameManger.M_Instance.MapElementTran, (tempPostion + new Vector3(MapConfig.CellSpaceX / 2, 0, 0)), false);
@@ -604,15 +604,15 @@ public class ElementManger
                     // The chosen cell is pulled out of tempMapWinList and moved to the front so
                     // later random picks skip it. The prop is two cells wide, so its right-hand
                     // neighbour on the same row is fenced off as well.
-                    int randomIndex = tempMapWinList.IndexOf(tempBGTran);
+                    int randomIndex = tempMapWinList.IndexOf(cell);
                     tempMapWinList.RemoveAt(randomIndex);
-                    tempMapWinList.Insert(0, tempBGTran);
+                    tempMapWinList.Insert(0, cell);
                     tempWinChangeIndex++;
-                    if (randomIndex + 1 < tempMapWinList.Count && tempMapWinList[randomIndex + 1].unitPos.y == tempBGTran.unitPos.y)
+                    if (randomIndex + 1 < tempMapWinList.Count && tempMapWinList[randomIndex + 1].unitPos.y == cell.unitPos.y)
                     {
-                        tempBGTran = tempMapWinList[randomIndex + 1];
+                        cell = tempMapWinList[randomIndex + 1];
                         tempMapWinList.RemoveAt(randomIndex + 1);
-                        tempMapWinList.Insert(0, tempBGTran);
+                        tempMapWinList.Insert(0, cell);
                         tempWinChangeIndex++;
                     }
                     yield return new WaitForFixedUpdate();
@@ -655,18 +655,18 @@ public class ElementManger
                 for (int i = haseNum; i < maxNum; i++)
                 {
                     int tempRandID = StaticDataManger.getRandomNum(startRandIndex, endRandIndex);
-                    GameObject obj = GetRandomElement("ElementPrefab/" + curmapid + "/", "wall_2_2_" + tempRandID, mapControl, LookPostion, ref GameManger.M_Instance.MapElementTran, ref tempMapWinList, ref tempWinChangeIndex, ref tempMapCycleObjList);
+                    GameObject wallObj = GetRandomElement("ElementPrefab/" + curmapid + "/", "wall_2_2_" + tempRandID, mapControl, LookPostion, ref GameManger.M_Instance.MapElementTran, ref tempMapWinList, ref tempWinChangeIndex, ref tempMapCycleObjList);
                     // These three prefabs carry three children. Only the randomly chosen one keeps
                     // an enabled collider, but all three are shown.
-                    if (obj.name.Equals("wall_2_2_8") || obj.name.Equals("wall_2_2_9") || obj.name.Equals("wall_2_2_10"))
+                    if (wallObj.name.Equals("wall_2_2_8") || wallObj.name.Equals("wall_2_2_9") || wallObj.name.Equals("wall_2_2_10"))
                     {
-                        int id = StaticDataManger.getRandomNum(0, 3);
+                        int colliderIndex = StaticDataManger.getRandomNum(0, 3);
                         for (int j = 0; j < 3; ++j)
                         {
-                            var child = obj.transform.GetChild(j);
+                            var child = wallObj.transform.GetChild(j);
                             BoxCollider boxComponent = child.GetComponent<BoxCollider>();
                             if (boxComponent)
-                                boxComponent.enabled = id == j;
+                                boxComponent.enabled = colliderIndex == j;
                             child.gameObject.SetActive(true);
                         }
 
@@ -679,9 +679,9 @@ public class ElementManger
             {
                 Show30GrilIndex = MapHigh;
                 int randIndex = StaticDataManger.getRandomNum(tempWinChangeIndex, tempMapWinList.Count);
-                MapBGInfo tempBGTran = tempMapWinList[randIndex];
-                Vector3 tempPostion = MapConfig.getWorldPos(tempBGTran.unitPos) + mapControl.transform.localPosition + LookPostion;
-                GameObject tempObj = GameManger.M_Instance.AddRunGril(tempPostion, false, openGirlId);
+                MapBGInfo cell = tempMapWinList[randIndex];
+                Vector3 tempPostion = MapConfig.getWorldPos(cell.unitPos) + mapControl.transform.localPosition + LookPostion;
+                GameManger.M_Instance.AddRunGril(tempPostion, false, openGirlId);
                 tempMapWinList.RemoveAt(randIndex);
                 yield return new WaitForFixedUpdate();
             }
@@ -691,9 +691,9 @@ public class ElementManger
             {
                 ShowScareGirlIndex = MapHigh;
                 int randIndex = StaticDataManger.getRandomNum(tempWinChangeIndex, tempMapWinList.Count);
-                MapBGInfo tempBGTran = tempMapWinList[randIndex];
-                Vector3 tempPostion = MapConfig.getWorldPos(tempBGTran.unitPos) + mapControl.transform.localPosition + LookPostion;
-                GameObject tempObj = GameManger.M_Instance.AddScareRunGril(tempPostion, false, openGirlId);
+                MapBGInfo cell = tempMapWinList[randIndex];
+                Vector3 tempPostion = MapConfig.getWorldPos(cell.unitPos) + mapControl.transform.localPosition + LookPostion;
+                GameManger.M_Instance.AddScareRunGril(tempPostion, false, openGirlId);
                 tempMapWinList.RemoveAt(randIndex);
                 yield return new WaitForFixedUpdate();
             }
@@ -702,13 +702,13 @@ public class ElementManger
             if (tempWinChangeIndex < tempMapWinList.Count - 1 && MapHigh >= 0 && StaticDataManger.getRandomNum(0, 100) < 60 && (MapHigh - ShowScareGirlIndex) >= 30)
             {
                 ShowScareGirlIndex = MapHigh;
-                MapBGInfo tempBGTran = GetRandomElment(ref tempMapWinList, ref tempWinChangeIndex);
-                Vector3 tempPostion = MapConfig.getWorldPos(tempBGTran.unitPos) + mapControl.transform.localPosition + LookPostion;
+                MapBGInfo cell = GetRandomCell(ref tempMapWinList, ref tempWinChangeIndex);
+                Vector3 tempPostion = MapConfig.getWorldPos(cell.unitPos) + mapControl.transform.localPosition + LookPostion;
                 int randomNum = StaticDataManger.getRandomNum(2, 4);
                 for (int i = 0; i < randomNum; i++)
                 {
                     Vector3 tempRandPos = new Vector3((i + 1) * MapConfig.CellSpaceX / 4, 0, 0);
-                    GameObject tempObj = GameManger.M_Instance.AddScareRunGril(tempPostion + tempRandPos, false, openGirlId);
+                    GameManger.M_Instance.AddScareRunGril(tempPostion + tempRandPos, false, openGirlId);
                     yield return new WaitForFixedUpdate();
                 }
             }
@@ -742,14 +742,14 @@ public class ElementManger
                         // The bomb safe always takes the middle cell. That cell is moved to the
                         // front so random safes cannot land on it.
                         int genIndex = firstFloorUnitList.Count / 2;
-                        MapBGInfo tempBGTran = firstFloorUnitList[genIndex];
-                        Vector3 tempPostion = MapConfig.getWorldPos(tempBGTran.unitPos) + mapControl.transform.localPosition + LookPostion;
+                        MapBGInfo cell = firstFloorUnitList[genIndex];
+                        Vector3 tempPostion = MapConfig.getWorldPos(cell.unitPos) + mapControl.transform.localPosition + LookPostion;
                         GameObject tempObj = getElement("ElementPrefab/" + curmapid + "/", "Safe_Explosive", GameManger.M_Instance.MapElementTran, tempPostion, false);
                         tempMapCycleObjList.Add(tempObj);
                         tempObj.transform.Find("TimeBomb").gameObject.SetActive(true);
                         tempObj.transform.Find("BombEffect").gameObject.SetActive(false);
                         firstFloorUnitList.RemoveAt(genIndex);
-                        firstFloorUnitList.Insert(0, tempBGTran);
+                        firstFloorUnitList.Insert(0, cell);
                         changeIndex++;
                         safeList.Add(tempObj);
                         yield return new WaitForFixedUpdate();
@@ -886,36 +886,36 @@ public class ElementManger
                     for (int i = haseNum; i < maxNum; i++)
                     {
                         int tempRandID = StaticDataManger.getRandomNum(1, 13);
-                        GameObject obj = GetRandomElement("ElementPrefab/" + curmapid + "/", "Decorate_" + tempRandID, mapControl, LookPostion, ref GameManger.M_Instance.MapElementTran, ref firstFloorUnitList, ref tempFirstChangeIndex, ref tempMapCycleObjList);
+                        GameObject decorate = GetRandomElement("ElementPrefab/" + curmapid + "/", "Decorate_" + tempRandID, mapControl, LookPostion, ref GameManger.M_Instance.MapElementTran, ref firstFloorUnitList, ref tempFirstChangeIndex, ref tempMapCycleObjList);
                         if (tempRandID == 3)
                         {
-                            obj.GetComponent<UIBoxCollider>().enabled = true;
-                            PlayElementAction(obj.transform.Find("Guillotine").gameObject, "action_prison_guillotine_01", false);
+                            decorate.GetComponent<UIBoxCollider>().enabled = true;
+                            PlayElementAction(decorate.transform.Find("Guillotine").gameObject, "action_prison_guillotine_01", false);
                         }
                         else if (tempRandID == 5)
                         {
-                            BoxCollider tempCollider = obj.GetComponent<BoxCollider>();
+                            BoxCollider tempCollider = decorate.GetComponent<BoxCollider>();
                             if (tempCollider)
                             {
                                 tempCollider.enabled = true;
                             }
-                            PlayElementAction(obj.transform.Find("Table").gameObject, "action_prison_table_01", false);
+                            PlayElementAction(decorate.transform.Find("Table").gameObject, "action_prison_table_01", false);
                         }
                         else if (tempRandID == 7)
                         {
-                            Transform waterLongTouEffect = obj.transform.Find("fx_shui_long_tou");
+                            Transform waterLongTouEffect = decorate.transform.Find("fx_shui_long_tou");
                             waterLongTouEffect.gameObject.SetActive(false);
                         }
                         else if (tempRandID == 12)
                         {
-                            BoxCollider tempCollider = obj.GetComponent<BoxCollider>();
+                            BoxCollider tempCollider = decorate.GetComponent<BoxCollider>();
                             if (tempCollider)
                             {
                                 tempCollider.enabled = true;
                             }
-                            Transform waterZhangAiWu = obj.transform.Find("fx_zhang_ai_wu");
+                            Transform waterZhangAiWu = decorate.transform.Find("fx_zhang_ai_wu");
                             waterZhangAiWu.gameObject.SetActive(false);
-                            Transform stopTran = obj.transform.Find("Stop");
+                            Transform stopTran = decorate.transform.Find("Stop");
                             stopTran.gameObject.SetActive(true);
                         }
 
@@ -935,36 +935,36 @@ public class ElementManger
                 for (int i = haseNum; i < maxNum; i++)
                 {
                     int tempRandID = StaticDataManger.getRandomNum(1, 13);
-                    GameObject obj = GetRandomElement("ElementPrefab/" + curmapid + "/", "Decorate_" + tempRandID, mapControl, LookPostion, ref GameManger.M_Instance.MapElementTran, ref tempMapWinList, ref tempWinChangeIndex, ref tempMapCycleObjList);
+                    GameObject decorate = GetRandomElement("ElementPrefab/" + curmapid + "/", "Decorate_" + tempRandID, mapControl, LookPostion, ref GameManger.M_Instance.MapElementTran, ref tempMapWinList, ref tempWinChangeIndex, ref tempMapCycleObjList);
                     if (tempRandID == 3)
                     {
-                        obj.GetComponent<UIBoxCollider>().enabled = true;
-                        PlayElementAction(obj.transform.Find("Guillotine").gameObject, "action_prison_guillotine_01", false);
+                        decorate.GetComponent<UIBoxCollider>().enabled = true;
+                        PlayElementAction(decorate.transform.Find("Guillotine").gameObject, "action_prison_guillotine_01", false);
                     }
                     else if (tempRandID == 5)
                     {
-                        BoxCollider tempCollider = obj.GetComponent<BoxCollider>();
+                        BoxCollider tempCollider = decorate.GetComponent<BoxCollider>();
                         if (tempCollider)
                         {
                             tempCollider.enabled = true;
                         }
-                        PlayElementAction(obj.transform.Find("Table").gameObject, "action_prison_table_01", false);
+                        PlayElementAction(decorate.transform.Find("Table").gameObject, "action_prison_table_01", false);
                     }
                     else if (tempRandID == 7)
                     {
-                        Transform waterLongTouEffect = obj.transform.Find("fx_shui_long_tou");
+                        Transform waterLongTouEffect = decorate.transform.Find("fx_shui_long_tou");
                         waterLongTouEffect.gameObject.SetActive(false);
                     }
                     else if (tempRandID == 12)
                     {
-                        BoxCollider tempCollider = obj.GetComponent<BoxCollider>();
+                        BoxCollider tempCollider = decorate.GetComponent<BoxCollider>();
                         if (tempCollider)
                         {
                             tempCollider.enabled = true;
                         }
-                        Transform waterZhangAiWu = obj.transform.Find("fx_zhang_ai_wu");
+                        Transform waterZhangAiWu = decorate.transform.Find("fx_zhang_ai_wu");
                         waterZhangAiWu.gameObject.SetActive(false);
-                        Transform stopTran = obj.transform.Find("Stop");
+                        Transform stopTran = decorate.transform.Find("Stop");
                         stopTran.gameObject.SetActive(true);
                     }
 
@@ -977,9 +977,9 @@ public class ElementManger
                 if (needShuzi && firstFloorUnitList.Count > 0 && MapHigh > 30 && StaticDataManger.getRandomNum(0, 100) < 50)
                 {
                     int randIndex = StaticDataManger.getRandomNum(0, firstFloorUnitList.Count);
-                    MapBGInfo tempBGTran = firstFloorUnitList[randIndex];
-                    Vector3 tempPostion = MapConfig.getWorldPos(tempBGTran.unitPos) + mapControl.transform.localPosition + LookPostion;
-                    GameObject tempObj = GameManger.M_Instance.AddPatrolPolice(tempPostion);
+                    MapBGInfo cell = firstFloorUnitList[randIndex];
+                    Vector3 tempPostion = MapConfig.getWorldPos(cell.unitPos) + mapControl.transform.localPosition + LookPostion;
+                    GameManger.M_Instance.AddPatrolPolice(tempPostion);
                     firstFloorUnitList.RemoveAt(randIndex);
                     yield return new WaitForFixedUpdate();
                 }
@@ -996,25 +996,25 @@ public class ElementManger
     {
         // The upper bound 6 is treated as exclusive, as in the other calls, so types run up to 5.
         int tempGirlType = StaticDataManger.getRandomNum(randSkinIndex, 6);
-        GameObject tmepObj = GetRandomElement("ElementPrefab/" + 30002 + "/", "Jail_Girl_" + tempGirlType, mapControl, LookPostion, ref GameManger.M_Instance.MapElementTran, ref tempMapWinList, ref tempWinChangeIndex, ref tempMapCycleObjList);
-        BoxCollider tempCollider = tmepObj.GetComponent<BoxCollider>();
+        GameObject jailObj = GetRandomElement("ElementPrefab/" + 30002 + "/", "Jail_Girl_" + tempGirlType, mapControl, LookPostion, ref GameManger.M_Instance.MapElementTran, ref tempMapWinList, ref tempWinChangeIndex, ref tempMapCycleObjList);
+        BoxCollider tempCollider = jailObj.GetComponent<BoxCollider>();
         if (tempCollider)
         {
             tempCollider.enabled = true;
         }
-        Transform tModel = tmepObj.transform.Find("Girl");
+        Transform tModel = jailObj.transform.Find("Girl");
         int skinIndex = StaticDataManger.getRandomNum(0, openGirlId.Count);
         int skinId = openGirlId[skinIndex];
-        tmepObj.transform.Find("RecordSkin").GetChild(0).name = skinId.ToString();
+        jailObj.transform.Find("RecordSkin").GetChild(0).name = skinId.ToString();
         if (tempGirlType == 1)
         {
-            Transform prisonDoor = tmepObj.transform.Find("Door");
+            Transform prisonDoor = jailObj.transform.Find("Door");
             PlayElementAction(prisonDoor.gameObject, "action_prison_open_door_01", false);
             PlayGirlAction(tModel.gameObject, "act_idle_" + skinId + "_02");
         }
         else if (tempGirlType == 2)
         {
-            Transform prisonIron = tmepObj.transform.Find("Door");
+            Transform prisonIron = jailObj.transform.Find("Door");
             PlayElementAction(prisonIron.gameObject, "action_prison_iron_gate_01", false);
             PlayGirlAction(tModel.gameObject, "act_idle_" + skinId + "_03");
         }
@@ -1039,9 +1039,9 @@ public class ElementManger
 
     public void RemoveFirstElement(List<MapBGInfo> unitList)
     {
-        MapBGInfo temp = unitList[0];
+        MapBGInfo first = unitList[0];
         unitList.RemoveAt(0);
-        unitList.Insert(0, temp);
+        unitList.Insert(0, first);
     }
 
     public void RemoveMapElement(MapControl tempControl)
