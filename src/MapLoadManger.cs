@@ -68,11 +68,11 @@ public class MapLoadManger {
             Transform child = AllMapList.transform.GetChild(i);
             // Child names are "level" or "level_type", e.g. "3_2" gives level 3 and the type whose
             // value is 2; a plain "3" is Normal. A non-numeric part makes int.Parse throw.
-            string[] temp = child.name.Split('_');
-            int mapLevel = int.Parse(temp[0]);
+            string[] nameParts = child.name.Split('_');
+            int mapLevel = int.Parse(nameParts[0]);
             MapType mapType = MapType.Normal;
-            if (temp.Length > 1) {
-                mapType = (MapType)int.Parse(temp[1]);
+            if (nameParts.Length > 1) {
+                mapType = (MapType)int.Parse(nameParts[1]);
             }
 
             Dictionary<MapType, List<GameObject>> TypeMap;
@@ -233,9 +233,9 @@ public class MapLoadManger {
                 if (Rand_MapIDList.Count <= 0) {
                     // Assumed to return a value from min up to max - 1, which keeps the index
                     // inside the list.
-                    int Type = StaticDataManger.getRandomNum(0, Rand_MapTypeList.Count);
-                    Rand_MapType = Rand_MapTypeList[Type];
-                    Rand_MapTypeList.RemoveAt(Type);
+                    int typeIndex = StaticDataManger.getRandomNum(0, Rand_MapTypeList.Count);
+                    Rand_MapType = Rand_MapTypeList[typeIndex];
+                    Rand_MapTypeList.RemoveAt(typeIndex);
                     //10个不出三岔路
                     if (Rand_MapType == MapType.Forks) {
                         // A fork drawn within 10 segments of the last fork is thrown away, and
