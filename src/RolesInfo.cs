@@ -44,13 +44,13 @@ public class RolesInfo
 			roleItem.icon = jsonData[i]["icon"].ToString();
 			roleItem.mapid = (int)jsonData[i]["mapid"];
 			roleItem.price = (int)jsonData[i]["price"];
-			string[] array = jsonData[i]["arresttime"].ToString().Split(new char[]
+			string[] arrestParts = jsonData[i]["arresttime"].ToString().Split(new char[]
 			{
 				'|'
 			});
 			for (int j = 0; j < 5; j++)
 			{
-				roleItem.arresttime[j] = int.Parse(array[j]);
+				roleItem.arresttime[j] = int.Parse(arrestParts[j]);
 			}
 			RolesInfo.allRolesData.Add(roleItem);
 		}
