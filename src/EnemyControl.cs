@@ -57,14 +57,14 @@ public class EnemyControl : MonoBehaviour
 		// The starting platform is chosen from index 5 up, so the list needs more than five
 		// platforms; the exact upper bound depends on getRandomNum.
 		this.InBlankIndex = StaticDataManger.getRandomNum(5, this.InMapControl.HorizontalList.Count);
-		float x = this.InMapControl.HorizontalList[this.InBlankIndex].sizeDelta.x;
+		float platformWidth = this.InMapControl.HorizontalList[this.InBlankIndex].sizeDelta.x;
 		// Start offset falls between 1/8 and 7/8 of the platform width; for a width of 400 that is
 		// 50 to 350.
-		this.randLength = StaticDataManger.getRandomNum((int)(x / 8f * 1f), (int)(x / 8f * 7f));
+		this.randLength = StaticDataManger.getRandomNum((int)(platformWidth / 8f * 1f), (int)(platformWidth / 8f * 7f));
 		// The offset is measured from the platform's left edge, so half the width is subtracted.
 		// The y value puts the enemy's feet on the frame top.
-		Vector3 vector = this.InMapControl.HorizontalList[this.InBlankIndex].localPosition + new Vector3((float)(this.randLength - (int)x / 2), (siseDetal.y + MapConfig.FrameHeight) * 0.5f, 0f);
-		base.transform.localPosition = this.InMapControl.transform.localPosition + vector;
+		Vector3 startPos = this.InMapControl.HorizontalList[this.InBlankIndex].localPosition + new Vector3(this.randLength - (int)platformWidth / 2, (siseDetal.y + MapConfig.FrameHeight) * 0.5f, 0f);
+		base.transform.localPosition = this.InMapControl.transform.localPosition + startPos;
 		this.roleSpin.color = Color.white;
 		this.ChangeSpinAnimate("act_Idle", true);
 		base.transform.localScale = new Vector3((float)this.moveDir, 1f, 1f);
@@ -133,30 +133,30 @@ public class EnemyControl : MonoBehaviour
 
 	private void WalkLogic()
 	{
-		float x = this.InMapControl.HorizontalList[this.InBlankIndex].sizeDelta.x;
-		float num = 5f;
+		float platformWidth = this.InMapControl.HorizontalList[this.InBlankIndex].sizeDelta.x;
+		float walkStep = 5f;
 		if (this.moveDir == 1)
 		{
-			this.MoveDetal += num;
+			this.MoveDetal += walkStep;
 			// Turns back when within half its width of either platform edge, clamping MoveDetal so
 			// it never goes past the edge.
-			if ((float)this.randLength + this.MoveDetal >= x - this.roleRect.sizeDelta.x / 2f)
+			if (this.randLength + this.MoveDetal >= platformWidth - this.roleRect.sizeDelta.x / 2f)
 			{
 				this.moveDir = -1;
-				this.MoveDetal = x - this.roleRect.sizeDelta.x / 2f - (float)this.randLength;
+				this.MoveDetal = platformWidth - this.roleRect.sizeDelta.x / 2f - this.randLength;
 			}
 		}
 		else
 		{
-			this.MoveDetal -= num;
-			if ((float)this.randLength + this.MoveDetal < this.roleRect.sizeDelta.x / 2f)
+			this.MoveDetal -= walkStep;
+			if (this.randLength + this.MoveDetal < this.roleRect.sizeDelta.x / 2f)
 			{
 				this.moveDir = 1;
-				this.MoveDetal = this.roleRect.sizeDelta.x / 2f - (float)this.randLength;
+				this.MoveDetal = this.roleRect.sizeDelta.x / 2f - this.randLength;
 			}
 		}
-		Vector3 b = new Vector3((float)this.randLength + this.MoveDetal - (float)((int)x / 2), this.roleRect.sizeDelta.y / 2f + MapConfig.FrameHeight / 2f, 0f);
-		base.transform.localPosition = this.InMapControl.transform.localPosition + this.InMapControl.HorizontalList[this.InBlankIndex].localPosition + b;
+		Vector3 standOffset = new Vector3(this.randLength + this.MoveDetal - (int)platformWidth / 2, this.roleRect.sizeDelta.y / 2f + MapConfig.FrameHeight / 2f, 0f);
+		base.transform.localPosition = this.InMapControl.transform.localPosition + this.InMapControl.HorizontalList[this.InBlankIndex].localPosition + standOffset;
 		base.transform.localScale = new Vector3((float)this.moveDir, 1f, 1f);
 	}
 
@@ -169,12 +169,12 @@ public class EnemyControl : MonoBehaviour
 		// list.
 		if (this.InBlankIndex >= this.InMapControl.HorizontalList.Count)
 		{
-			int num = currentMapList.IndexOf(this.InMapControl);
-			if (num >= 0)
+			int mapIndex = currentMapList.IndexOf(this.InMapControl);
+			if (mapIndex >= 0)
 			{
-				if (num + 1 < currentMapList.Count)
+				if (mapIndex + 1 < currentMapList.Count)
 				{
-					this.InMapControl = currentMapList[num + 1];
+					this.InMapControl = currentMapList[mapIndex + 1];
 					this.InBlankIndex = 0;
 				}
 				else
@@ -189,24 +189,24 @@ public class EnemyControl : MonoBehaviour
 				return true;
 			}
 		}
-		float x = this.InMapControl.HorizontalList[this.InBlankIndex].sizeDelta.x;
-		this.randLength = StaticDataManger.getRandomNum((int)(x / 8f * 1f), (int)(x / 8f * 7f));
-		Vector3 b = new Vector3((float)(this.randLength - (int)x / 2), this.roleRect.sizeDelta.y / 2f + MapConfig.FrameHeight / 2f, 0f);
-		Vector3 vector = this.InMapControl.transform.localPosition + this.InMapControl.HorizontalList[this.InBlankIndex].localPosition + b;
+		float platformWidth = this.InMapControl.HorizontalList[this.InBlankIndex].sizeDelta.x;
+		this.randLength = StaticDataManger.getRandomNum((int)(platformWidth / 8f * 1f), (int)(platformWidth / 8f * 7f));
+		Vector3 standOffset = new Vector3(this.randLength - (int)platformWidth / 2, this.roleRect.sizeDelta.y / 2f + MapConfig.FrameHeight / 2f, 0f);
+		Vector3 landPos = this.InMapControl.transform.localPosition + this.InMapControl.HorizontalList[this.InBlankIndex].localPosition + standOffset;
 		// The middle point sits halfway across horizontally and 110 plus half a frame height above
 		// the start, which gives the arc.
-		Vector3 b2 = new Vector3((vector.x - base.transform.localPosition.x) / 2f, 110f + MapConfig.FrameHeight / 2f, 0f);
-		Vector3[] array = new Vector3[]
+		Vector3 arcOffset = new Vector3((landPos.x - base.transform.localPosition.x) / 2f, 110f + MapConfig.FrameHeight / 2f, 0f);
+		Vector3[] anchors = new Vector3[]
 		{
 			base.transform.localPosition,
-			base.transform.localPosition + b2,
-			vector
+			base.transform.localPosition + arcOffset,
+			landPos
 		};
-		Vector3[] array2 = Bezier.controlPointGenerator(array);
-		this.bezierArray = Bezier.parameterizeCPs(array2, 30, 0.001f);
+		Vector3[] controlPoints = Bezier.controlPointGenerator(anchors);
+		this.bezierArray = Bezier.parameterizeCPs(controlPoints, 30, 0.001f);
 		// The final sample is set exactly to the target so the jump lands without drift.
-		this.bezierArray[this.bezierArray.Length - 1] = vector;
-		this.moveDir = ((vector.x > base.transform.localPosition.x) ? 1 : -1);
+		this.bezierArray[this.bezierArray.Length - 1] = landPos;
+		this.moveDir = ((landPos.x > base.transform.localPosition.x) ? 1 : -1);
 		base.transform.localScale = new Vector3((float)this.moveDir, 1f, 1f);
 		this.inJump = true;
 		this.bezierIndex = 0;
