@@ -14,7 +14,7 @@ public class ElevatorManger : MonoBehaviour
     public Transform PaNum_Tran;
     Tweener PaNum_Tw;
     float paTime;
-    Action Called;
+    Action closedCallback;
     bool isFinish;
     bool isOpen =false;
     void Start()
@@ -29,14 +29,14 @@ public class ElevatorManger : MonoBehaviour
         Effect_Door_AT.Play("E_elevator_03");
     }
 
-    void AddHeartNum(int num, Vector3 HitPos)
+    void AddHeartNum(int hearts, Vector3 hitPos)
     {
         // Only about 35 percent of taps award hearts; the rest play the tap effect alone.
         if (StaticDataManger.getRandomNum(0, 100)<35) { 
-        GameManger.M_Instance.MainRolePaSonNum += num;
-        GameManger.M_Instance.MainRoleHeartNum += num;
+        GameManger.M_Instance.MainRolePaSonNum += hearts;
+        GameManger.M_Instance.MainRoleHeartNum += hearts;
         UIManger.M_Instance.GetUI<MainUI>().HeartNum_SN.setNumString(GameManger.M_Instance.MainRoleHeartNum);
-        GameObject tempEffectObj = ElementManger.GetInstance().getElement("Heart_Eleva", Pa_Tran, HitPos, false);
+        GameObject tempEffectObj = ElementManger.GetInstance().getElement("Heart_Eleva", Pa_Tran, hitPos, false);
         tempEffectObj.transform.DOMove(PaNum_Tran.position, 1f).SetEase(Ease.InBack).OnComplete(() =>
        {
            tempEffectObj.SetActive(false);
@@ -59,11 +59,11 @@ public class ElevatorManger : MonoBehaviour
         }
     }
 
-    public void StartDoor(float delay, Action finishCaled)
+    public void StartDoor(float delay, Action onClosed)
     {
         isFinish = false;
         paTime = delay;
-        Called = finishCaled;
+        closedCallback = onClosed;
         isOpen = true;
         Effect_Door_AT.Play("E_elevator_enter");
         PaLastTime_SN.setNumString((int)paTime);
@@ -100,9 +100,9 @@ public class ElevatorManger : MonoBehaviour
     {
         isOpen = false;
         gameObject.SetActive(false);
-        if (Called != null)
+        if (closedCallback != null)
         {
-            Called();
+            closedCallback();
         }
     }
 
@@ -111,10 +111,10 @@ public class ElevatorManger : MonoBehaviour
         if (isFinish||!isOpen)
             return;
         // Random spot centred on the parent: x ranges from minus half to plus half of WinSizeX.
-        Vector3 inintPos = new Vector3(StaticDataManger.getRandomNum(0, MapConfig.WinSizeX) - MapConfig.WinSizeX * 0.5f,
+        Vector3 tapPos = new Vector3(StaticDataManger.getRandomNum(0, MapConfig.WinSizeX) - MapConfig.WinSizeX * 0.5f,
             StaticDataManger.getRandomNum(0, MapConfig.WinSizeY) - MapConfig.WinSizeY * 0.5f,
             0);
-        GameObject tempObj = ElementManger.GetInstance().getElement(Pa_Obj, Pa_Tran, inintPos);
+        GameObject tempObj = ElementManger.GetInstance().getElement(Pa_Obj, Pa_Tran, tapPos);
         tempObj.transform.localScale = Vector3.one * StaticDataManger.getRandomNum(1, 3);
         tempObj.transform.DOScale(0, 0.2f).SetDelay(0.5f).OnComplete(() =>
         {
@@ -126,6 +126,6 @@ public class ElevatorManger : MonoBehaviour
         CancelInvoke("normalDoor");
         Invoke("normalDoor", 0.5f);
         TEMusicManger.addMusicEffect(TEAudioType.ScreenClick, "se_pa");
-        AddHeartNum(1, inintPos);
+        AddHeartNum(1, tapPos);
     }
 }
