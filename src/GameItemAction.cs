@@ -12,19 +12,19 @@ public class GameItemAction : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		besAction();
+		StartPathMove();
 	}
 
-	void besAction(){
-	Vector3[] p = new Vector3[3];
+	void StartPathMove(){
+	Vector3[] anchors = new Vector3[3];
 	
-	p[0] = startPosTran.localPosition;
-	p[1] = centerPosTran.localPosition;
-	p[2] = endPosTran.localPosition;
+	anchors[0] = startPosTran.localPosition;
+	anchors[1] = centerPosTran.localPosition;
+	anchors[2] = endPosTran.localPosition;
 
 	// The three anchors are read once at start; moving them later does not reshape the path.
-	Vector3[] newPoints = Bezier.controlPointGenerator(p);
-	bezierList = Bezier.parameterizeCPs(newPoints, 100, 0.1f);
+	Vector3[] controlPoints = Bezier.controlPointGenerator(anchors);
+	bezierList = Bezier.parameterizeCPs(controlPoints, 100, 0.1f);
 		DoObjectTranMove();
 	}
 	void DoObjectTranMove(){
@@ -41,7 +41,7 @@ public class GameItemAction : MonoBehaviour {
 		});
 	}
 
-	void bx(){
+	void StepToNextPoint(){
 		bezierIndex ++ ;
 				if(   bezierIndex >= bezierList.Length || (bezierList[bezierIndex].x > endPosTran.localPosition.x || bezierList[bezierIndex].x < startPosTran.localPosition.x)  ){
 					bezierIndex = 0;
