@@ -122,12 +122,12 @@ public class PlayDataManger {
 
     public long[] GetRoleArrestInfo(int roleid) {
         string info = GetValue("arrest_" + roleid, "0_0");
-        string[] strList = info.Split('_');
-        long[] rolelist = new long[2];
-        for (int i = 0; i < strList.Length; i++) {
-            rolelist[i] = long.Parse(strList[i]);
+        string[] parts = info.Split('_');
+        long[] arrestInfo = new long[2];
+        for (int i = 0; i < parts.Length; i++) {
+            arrestInfo[i] = long.Parse(parts[i]);
         }
-        return rolelist;
+        return arrestInfo;
     }
     public bool isBeArrest(int roleid) {
         long timeStamp = DateTimeUtil.GetTimeStamp(System.DateTime.Now);
