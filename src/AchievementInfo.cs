@@ -143,18 +143,18 @@ public class AchievementInfo
 	/// </summary>
 	public static void LoadAllAchievementValue()
 	{
-		List<int> list = new List<int>();
+		List<int> ids = new List<int>();
 		foreach (int current in AchievementInfo.allAchievementData.Keys)
 		{
-			list.Add(current);
+			ids.Add(current);
 		}
-		foreach (int current2 in list)
+		foreach (int id in ids)
 		{
-			AchievementInfo achievementInfo = AchievementInfo.allAchievementData[current2];
+			AchievementInfo achievementInfo = AchievementInfo.allAchievementData[id];
 			// GetValue returns a raw 0 for a key that was never saved, not an encoded one, so a
 			// fresh install depends on what DesValue makes of 0.
 			achievementInfo.curValue = StaticDataManger.DesValue(AchievementInfo.GetValue(achievementInfo.id.ToString(), 0));
-			AchievementInfo.allAchievementData[current2] = achievementInfo;
+			AchievementInfo.allAchievementData[id] = achievementInfo;
 		}
 	}
 
@@ -165,7 +165,6 @@ public class AchievementInfo
 	public static AchievementInfo RoleCollectSuccess(int roleId)
 	{
 		AchievementInfo result = null;
-		List<int> list = new List<int>();
 		foreach (int current in AchievementInfo.allAchievementData.Keys)
 		{
 			AchievementInfo achievementInfo = AchievementInfo.allAchievementData[current];
@@ -183,20 +182,20 @@ public class AchievementInfo
 
 	public static void RefreshLayerAchievement(int mapid, int layercount)
 	{
-		List<int> list = new List<int>();
+		List<int> ids = new List<int>();
 		foreach (int current in AchievementInfo.allAchievementData.Keys)
 		{
 			AchievementInfo achievementInfo = AchievementInfo.allAchievementData[current];
 			if (achievementInfo.mapid == mapid && achievementInfo.type == 6)
 			{
-				list.Add(current);
+				ids.Add(current);
 			}
 		}
-		if (list.Count > 0)
+		if (ids.Count > 0)
 		{
-			for (int i = 0; i < list.Count; i++)
+			for (int i = 0; i < ids.Count; i++)
 			{
-				AchievementInfo achievementInfo = AchievementInfo.allAchievementData[list[i]];
+				AchievementInfo achievementInfo = AchievementInfo.allAchievementData[ids[i]];
 				// Progress only goes up to the layer count, never down, and is capped at value.
 				if (achievementInfo.curValue < layercount)
 				{
@@ -594,7 +593,7 @@ public class AchievementInfo
 		return result;
 	}
 
-	public static AchievementInfo AddStealGoldValue(int value)
+	public static AchievementInfo AddStealGoldValue(int amount)
 	{
 		AchievementInfo result = null;
 		for (int i = 0; i < AchievementInfo.curStealGoldValue.Count; i++)
@@ -602,7 +601,7 @@ public class AchievementInfo
 			if (AchievementInfo.curStealGoldValue[i].curValue < AchievementInfo.curStealGoldValue[i].value)
 			{
 				// Adds an amount rather than 1, then clamps to value.
-				AchievementInfo.curStealGoldValue[i].curValue += value;
+				AchievementInfo.curStealGoldValue[i].curValue += amount;
 				if (AchievementInfo.curStealGoldValue[i].curValue >= AchievementInfo.curStealGoldValue[i].value)
 				{
 					AchievementInfo.curStealGoldValue[i].curValue = AchievementInfo.curStealGoldValue[i].value;
