@@ -22,8 +22,7 @@ public class StringInfo
 		LitJson.JsonData jsonData = LitJson.JsonMapper.ToObject(textAsset.text);
 		for (int i = 0; i < jsonData.Count; i++)
 		{
-			StringItem stringItem;
-			stringItem = new StringItem();
+			StringItem stringItem = new StringItem();
 			stringItem.strkey = jsonData[i]["strkey"].ToString();
 			stringItem.strCn = jsonData[i]["chinese"].ToString();
 			stringItem.strEn = jsonData[i]["english"].ToString();
