@@ -39,15 +39,15 @@ public class EnemyControl : MonoBehaviour
 		this.roleSpin.AnimationState.SetAnimation(0, actName, isloop);
 	}
 
-	public void SetRoleSise(Vector2 siseDetal, MapControl tempMap, MoveControl tempRole)
+	public void SetRoleSise(Vector2 sizeDelta, MapControl map, MoveControl followRole)
 	{
 		if (this.roleRect == null)
 		{
 			this.roleRect = base.transform.GetComponent<RectTransform>();
 		}
-		this.roleRect.sizeDelta = siseDetal;
-		this.FollowRole = tempRole;
-		this.InMapControl = tempMap;
+		this.roleRect.sizeDelta = sizeDelta;
+		this.FollowRole = followRole;
+		this.InMapControl = map;
 		this.EnemyTimes = 0f;
 		this.InBlankState = 1;
 		this.moveDir = 1;
@@ -63,11 +63,11 @@ public class EnemyControl : MonoBehaviour
 		this.randLength = StaticDataManger.getRandomNum((int)(platformWidth / 8f * 1f), (int)(platformWidth / 8f * 7f));
 		// The offset is measured from the platform's left edge, so half the width is subtracted.
 		// The y value puts the enemy's feet on the frame top.
-		Vector3 startPos = this.InMapControl.HorizontalList[this.InBlankIndex].localPosition + new Vector3(this.randLength - (int)platformWidth / 2, (siseDetal.y + MapConfig.FrameHeight) * 0.5f, 0f);
+		Vector3 startPos = this.InMapControl.HorizontalList[this.InBlankIndex].localPosition + new Vector3(this.randLength - (int)platformWidth / 2, (sizeDelta.y + MapConfig.FrameHeight) * 0.5f, 0f);
 		base.transform.localPosition = this.InMapControl.transform.localPosition + startPos;
 		this.roleSpin.color = Color.white;
 		this.ChangeSpinAnimate("act_Idle", true);
-		base.transform.localScale = new Vector3((float)this.moveDir, 1f, 1f);
+		base.transform.localScale = new Vector3(this.moveDir, 1f, 1f);
 	}
 
 	public void StopAction()
@@ -157,7 +157,7 @@ public class EnemyControl : MonoBehaviour
 		}
 		Vector3 standOffset = new Vector3(this.randLength + this.MoveDetal - (int)platformWidth / 2, this.roleRect.sizeDelta.y / 2f + MapConfig.FrameHeight / 2f, 0f);
 		base.transform.localPosition = this.InMapControl.transform.localPosition + this.InMapControl.HorizontalList[this.InBlankIndex].localPosition + standOffset;
-		base.transform.localScale = new Vector3((float)this.moveDir, 1f, 1f);
+		base.transform.localScale = new Vector3(this.moveDir, 1f, 1f);
 	}
 
 	private bool JumpLogic()
@@ -207,7 +207,7 @@ public class EnemyControl : MonoBehaviour
 		// The final sample is set exactly to the target so the jump lands without drift.
 		this.bezierArray[this.bezierArray.Length - 1] = landPos;
 		this.moveDir = ((landPos.x > base.transform.localPosition.x) ? 1 : -1);
-		base.transform.localScale = new Vector3((float)this.moveDir, 1f, 1f);
+		base.transform.localScale = new Vector3(this.moveDir, 1f, 1f);
 		this.inJump = true;
 		this.bezierIndex = 0;
 		this.ChangeSpinAnimate("act_Jump", true);
