@@ -226,10 +226,10 @@ public class MoveControl : MonoBehaviour {
 
         bBlockBottom = false;
 
-        var moveDir = new Vector3(targetPos.x + m_moveXDir * (m_roleWidth * checkScale + moveDetal), targetPos.y, targetPos.z);
+        var frontProbeEnd = new Vector3(targetPos.x + m_moveXDir * (m_roleWidth * checkScale + moveDetal), targetPos.y, targetPos.z);
         // Layer 9 is turned back from, and layer 11 hits are passed to the map for item
         // collection. The probe reaches just past half the width plus one step.
-        if (Physics.Linecast(targetPos, moveDir, out m_castHitInfo, (1 << 9) | (1 << 11)))
+        if (Physics.Linecast(targetPos, frontProbeEnd, out m_castHitInfo, (1 << 9) | (1 << 11)))
         {
             if (m_castHitInfo.transform.gameObject.layer == 9)
             {
@@ -254,11 +254,11 @@ public class MoveControl : MonoBehaviour {
         //向下方射线检测是否有平视障碍
         if (!m_inDropStatue)
         {
-            var dwonMoveDir = new Vector3(targetPos.x, targetPos.y - (m_roleHeight * checkScale + 0.00001f), targetPos.z);
+            var downProbeEnd = new Vector3(targetPos.x, targetPos.y - (m_roleHeight * checkScale + 0.00001f), targetPos.z);
             // The downward probe is cast from both the left and right edge, half a width apart. A
             // ledge under either foot counts as ground.
-            bool bCheckRet = bBlockBottom = Physics.Linecast(targetPos - m_dirMoveDetal, dwonMoveDir - m_dirMoveDetal, out m_castHitInfo, (1 << 8));
-            if (bCheckRet)
+            bool onGround = bBlockBottom = Physics.Linecast(targetPos - m_dirMoveDetal, downProbeEnd - m_dirMoveDetal, out m_castHitInfo, (1 << 8));
+            if (onGround)
             {
                 // Rest the feet exactly on the hit point: half the height above it.
                 targetPos.y = m_castHitInfo.point.y + m_roleHeight * 0.5f;
@@ -267,8 +267,8 @@ public class MoveControl : MonoBehaviour {
             }
             else
             {
-                bCheckRet = bBlockBottom = Physics.Linecast(targetPos + m_dirMoveDetal, dwonMoveDir + m_dirMoveDetal, out m_castHitInfo, (1 << 8));
-                if (bCheckRet)
+                onGround = bBlockBottom = Physics.Linecast(targetPos + m_dirMoveDetal, downProbeEnd + m_dirMoveDetal, out m_castHitInfo, (1 << 8));
+                if (onGround)
                 {
                     targetPos.y = m_castHitInfo.point.y + m_roleHeight * 0.5f;
                     stopJumpAction();
@@ -285,14 +285,14 @@ public class MoveControl : MonoBehaviour {
         
         //向脚后跟方向射线检测是否有障碍，如果没有就是要掉落，就转向
         bool isArriveEdge = false;
-        var moveDirForDown_start = new Vector3(targetPos.x - m_moveXDir * m_roleWidth * checkScale, targetPos.y, targetPos.z);
-        var moveDirForDown_end = new Vector3(targetPos.x - m_moveXDir * m_roleWidth * checkScale, targetPos.y - MapConfig.CellSpaceY * 4, targetPos.z);
+        var heelProbeStart = new Vector3(targetPos.x - m_moveXDir * m_roleWidth * checkScale, targetPos.y, targetPos.z);
+        var heelProbeEnd = new Vector3(targetPos.x - m_moveXDir * m_roleWidth * checkScale, targetPos.y - MapConfig.CellSpaceY * 4, targetPos.z);
         // Five rays behind the heel, spaced 0.4 units toward the facing side, reach 4 cells down.
         // If none hits, there is no platform left beneath, and outside a jump that is a failure.
         for (int i = 0; i < 5; i++)
         {
             var offset = new Vector3(i * m_moveXDir * 0.4f, 0, 0);
-            if (Physics.Linecast(moveDirForDown_start+ offset, moveDirForDown_end + offset, out m_castHitInfo, (1 << 8)))
+            if (Physics.Linecast(heelProbeStart+ offset, heelProbeEnd + offset, out m_castHitInfo, (1 << 8)))
             {
                 isArriveEdge = true;
                 break;
@@ -324,9 +324,9 @@ public class MoveControl : MonoBehaviour {
         {
             // Types 0 and 4 turn back when the ground just ahead runs out, so they never walk off
             // a ledge.
-            var moveDirForDown_start2 = targetPos + new Vector3(m_roleWidth * m_moveXDir * (checkScale - 0.1f), 0, 0);
-            var moveDirForDown_end2 = targetPos + new Vector3(m_roleWidth * m_moveXDir * (checkScale - 0.1f), 0 - (m_roleHeight * checkScale + 0.5f), 0);
-            if (!Physics.Linecast(moveDirForDown_start2, moveDirForDown_end2, out m_castHitInfo, (1 << 8)))
+            var aheadProbeStart = targetPos + new Vector3(m_roleWidth * m_moveXDir * (checkScale - 0.1f), 0, 0);
+            var aheadProbeEnd = targetPos + new Vector3(m_roleWidth * m_moveXDir * (checkScale - 0.1f), 0 - (m_roleHeight * checkScale + 0.5f), 0);
+            if (!Physics.Linecast(aheadProbeStart, aheadProbeEnd, out m_castHitInfo, (1 << 8)))
             {
                 m_moveXDir *= -1;
             }
@@ -334,9 +334,8 @@ public class MoveControl : MonoBehaviour {
         else if (m_roleType == 3 && !m_inJumpStatue)
         {
             //向下射线，没有碰到物体，就跳
-            var moveDirForUp = targetPos;
-            var moveDirForDown2 = targetPos + new Vector3(0, 0 - (m_roleHeight * checkScale + 0.5f), 0);
-            if (!Physics.Linecast(moveDirForUp, moveDirForDown2, out m_castHitInfo, (1 << 8)))
+            var belowPos = targetPos + new Vector3(0, 0 - (m_roleHeight * checkScale + 0.5f), 0);
+            if (!Physics.Linecast(targetPos, belowPos, out m_castHitInfo, (1 << 8)))
             {
                 // The scared girl jumps only when a platform edge lies within 1.5 units above, one
                 // unit to the side. Otherwise she tries the other side before giving up.
@@ -428,14 +427,13 @@ public class MoveControl : MonoBehaviour {
             return false;
         }
 
-        var targetPos = transform.position;
         bool topStatus= false;
-        var moveDirForUp = new Vector3(transform.position.x, transform.position.y + MapConfig.CellSpaceY * 0.01f, transform.position.z);
-        topStatus = Physics.Linecast(transform.position, moveDirForUp, out m_castHitInfo, (1 << 8));
+        var abovePos = new Vector3(transform.position.x, transform.position.y + MapConfig.CellSpaceY * 0.01f, transform.position.z);
+        topStatus = Physics.Linecast(transform.position, abovePos, out m_castHitInfo, (1 << 8));
 
         bool bottomStatus = false;
-        var moveDirForDown = new Vector3(transform.position.x, transform.position.y - MapConfig.CellSpaceY * 0.01f, transform.position.z);
-        bottomStatus = Physics.Linecast(transform.position, moveDirForDown, out m_castHitInfo, (1 << 8));
+        var belowPos = new Vector3(transform.position.x, transform.position.y - MapConfig.CellSpaceY * 0.01f, transform.position.z);
+        bottomStatus = Physics.Linecast(transform.position, belowPos, out m_castHitInfo, (1 << 8));
 
         // A jump is allowed when standing on ground, or when tiny rays both up and down hit a
         // platform, meaning the role sits inside one.
@@ -533,9 +531,9 @@ public class MoveControl : MonoBehaviour {
             if (m_moveM > 12.0f) m_moveM = 12.0f;
             m_moveS = 4.0f;
 
-            float x = StaticDataManger.getBeiserPosY(m_targetPos, m_moveX);
-            float y = m_targetPos.y * 2 - x;
-            m_targetPos = new Vector3(m_targetPos.x * y / m_targetPos.y, y, m_targetPos.z);
+            float arcY = StaticDataManger.getBeiserPosY(m_targetPos, m_moveX);
+            float raisedY = m_targetPos.y * 2 - arcY;
+            m_targetPos = new Vector3(m_targetPos.x * raisedY / m_targetPos.y, raisedY, m_targetPos.z);
         }
         else
         {
