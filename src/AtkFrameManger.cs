@@ -29,7 +29,7 @@ public class AtkFrameManger : MonoBehaviour
 	{
 	}
 
-	public void Init(MoveControl tempRole, bool clearData = false)
+	public void Init(MoveControl role, bool clearData = false)
 	{
 		// The pools are built only on the first call; later calls reuse them and only return shown
 		// enemies when clearData is true.
@@ -38,14 +38,14 @@ public class AtkFrameManger : MonoBehaviour
 			ShowRoles = new List<Transform>();
 			StoreRoles = new List<Transform>();
 
-			Transform tempTransform;
+			Transform enemy;
 			// The last child of AtkFrame_Obj is excluded from the pool; only the first childCount
 			// - 1 children become spawnable enemies.
 			for (int i = 0; i < AtkFrame_Obj.childCount - 1; i++)
 			{
-				tempTransform = AtkFrame_Obj.GetChild(i);
-				StoreRoles.Add(tempTransform);
-				tempTransform.gameObject.SetActive(false);
+				enemy = AtkFrame_Obj.GetChild(i);
+				StoreRoles.Add(enemy);
+				enemy.gameObject.SetActive(false);
 			}
 		}
 
@@ -59,7 +59,7 @@ public class AtkFrameManger : MonoBehaviour
 			StoreRoles.AddRange(ShowRoles);
 			ShowRoles.Clear();
 		}
-		FollowRole = tempRole;
+		FollowRole = role;
 		WorldFramePosY = FarAwayRole;
 		AtkFrame_Obj.localPosition = new Vector3(0, WorldFramePosY, 0);
 		gameObject.SetActive(true);
@@ -89,11 +89,11 @@ public class AtkFrameManger : MonoBehaviour
 			return;
 		}
 		// The pick is random so the shown enemies appear in no fixed order.
-		int tempR = StaticDataManger.getRandomNum(0, StoreRoles.Count);
-		Transform tempTransform = StoreRoles[tempR];
-		ShowRoles.Add(tempTransform);
-		StoreRoles.RemoveAt(tempR);
-		tempTransform.gameObject.SetActive(true);
+		int index = StaticDataManger.getRandomNum(0, StoreRoles.Count);
+		Transform enemy = StoreRoles[index];
+		ShowRoles.Add(enemy);
+		StoreRoles.RemoveAt(index);
+		enemy.gameObject.SetActive(true);
 	}
 
 	public bool Logic(float moveScale)
