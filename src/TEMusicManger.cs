@@ -43,9 +43,9 @@ public class TEMusicManger : MonoBehaviour
     // 场景中只存在一个该实例
     static void Spawn()
     {
-        GameObject gameObject = new GameObject();
-        gameObject.name = "MusicManager";
-        mInst = (TEMusicManger)gameObject.AddComponent(typeof(TEMusicManger));
+        GameObject musicObject = new GameObject();
+        musicObject.name = "MusicManager";
+        mInst = (TEMusicManger)musicObject.AddComponent(typeof(TEMusicManger));
         // The defaults are written to prefs on the first run by GetValue, and SaveData below
         // flushes them to disk.
         int initBGMusicP = PlayDataManger.GetInst().GetValue("BGMusicP",100);
@@ -67,8 +67,8 @@ public class TEMusicManger : MonoBehaviour
         UIButton.TruesBtnSoundCalled = UITruesBtnSoundDelegate;
     }
 
-    static void UITruesBtnSoundDelegate(TEAudioType soundID) {
-        switch (soundID) {
+    static void UITruesBtnSoundDelegate(TEAudioType audioType) {
+        switch (audioType) {
             case TEAudioType.BGMusic:
                 addMusicEffect(TEAudioType.NormalBtn, "base_btn", false);
                 break;
@@ -110,8 +110,8 @@ public class TEMusicManger : MonoBehaviour
             AudioSource audi = audioList[i];
             if (audi.clip == null)
                 continue;
-            string _subName = audi.clip.name;
-            if (audi.clip && _subName.Length >= subName.Length && _subName.Substring(0, subName.Length) == subName)
+            string clipName = audi.clip.name;
+            if (audi.clip && clipName.Length >= subName.Length && clipName.Substring(0, subName.Length) == subName)
             {
                 return audi;
             }
@@ -125,7 +125,7 @@ public class TEMusicManger : MonoBehaviour
     /// <returns></returns>
     public AudioSource GetFreeAudioSource()
     {
-        AudioSource au = null;
+        AudioSource freeSource = null;
         for (int i = 0; i < audioList.Count; i++)
         {
             AudioSource audi = audioList[i];
@@ -133,25 +133,25 @@ public class TEMusicManger : MonoBehaviour
             // every source is busy.
             if (audi.clip == null)
             {
-                au = audi;
+                freeSource = audi;
                 break;
             }
             if (!audi.isPlaying)
             {
-                au = audi;
+                freeSource = audi;
                 break;
             }
         }
 
         // 如果没有找到可用的声源，则新生成一个，之后加入管理
-        if (au == null)
+        if (freeSource == null)
         {
-            au = mInst.gameObject.AddComponent<AudioSource>();
-            this.audioList.Add(au);
+            freeSource = mInst.gameObject.AddComponent<AudioSource>();
+            this.audioList.Add(freeSource);
         }
-        au.loop = false;
-        au.playOnAwake = false;
-        return au;
+        freeSource.loop = false;
+        freeSource.playOnAwake = false;
+        return freeSource;
     }
 
     public static void MuteMusicAction(bool isMute)
