@@ -86,11 +86,11 @@ public class ShopUI : UIPage
             GameManger.M_Instance.resumeGame();
         };
         //加载皮肤回调
-        RoleBuyList.addCallback(UpdateAchChildrenCallBack);
+        RoleBuyList.addCallback(UpdateRoleChildrenCallBack);
     }
 
     //创建皮肤回调
-    private void UpdateAchChildrenCallBack(GameObject go, int index, Transform tran)
+    private void UpdateRoleChildrenCallBack(GameObject go, int index, Transform tran)
     {
         if (index < openRoleList.Count)
         {
@@ -321,10 +321,10 @@ public class ShopUI : UIPage
             RefreshRoleList();
 
             //如果收藏了全部角色
-            var relateCollectInfo = AchievementInfo.BailRoleValue(adsFreeRoleId);
-            if (relateCollectInfo != null)
+            var newAch = AchievementInfo.BailRoleValue(adsFreeRoleId);
+            if (newAch != null)
             {
-                UIManger.M_Instance.GetUI<MainUI>().ShowAchCompleteEffect(relateCollectInfo.id);
+                UIManger.M_Instance.GetUI<MainUI>().ShowAchCompleteEffect(newAch.id);
             }
         });
     }
