@@ -96,12 +96,12 @@ public class RankUI : UIPage
             {
                 if (retCode == 1)
                 {
-                    ProtobufSerializer ps_1 = new ProtobufSerializer();
+                    ProtobufSerializer serializer = new ProtobufSerializer();
 
                     MaxRankingListRsp rankObj =
-                        ps_1.Deserialize(stream, null, typeof(MaxRankingListRsp)) as MaxRankingListRsp;
+                        serializer.Deserialize(stream, null, typeof(MaxRankingListRsp)) as MaxRankingListRsp;
 
-                    randkNodes = rankObj.nodes;
+                    rankNodes = rankObj.nodes;
                     // The rank is also stored on PlayDataManger, so other screens read the last
                     // rank fetched here.
                     PlayDataManger.GetInst().myRank = rankObj.rank;
@@ -117,7 +117,7 @@ public class RankUI : UIPage
             });
     }
 
-    List<RankingNode> randkNodes;
+    List<RankingNode> rankNodes;
 
     /// <summary>
     /// Waits until the end of the frame before filling the grid; the rows are numbered from their
@@ -126,9 +126,9 @@ public class RankUI : UIPage
     IEnumerator updateList()
     {
         yield return new WaitForEndOfFrame();
-        RankList_Grid.TabShow(true, randkNodes.Count, (GameObject go, int realIndex) =>
+        RankList_Grid.TabShow(true, rankNodes.Count, (GameObject go, int realIndex) =>
         {
-            var node = randkNodes[realIndex];
+            var node = rankNodes[realIndex];
             var model = go.GetComponent<RankUI_Model>();
             model.Rank_Index_Text.text = (realIndex + 1).ToString();
             model.Rank_Name_Text.text = node.name;

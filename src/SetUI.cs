@@ -85,8 +85,8 @@ public class SetUI : UIPage
             }
 
             //Filter判断屏蔽字
-            bool isIncludechar = FilterHelper.Manager ().IsStFilter(ref name, false);
-            if (isIncludechar)
+            bool hasBlockedWord = FilterHelper.Manager ().IsStFilter(ref name, false);
+            if (hasBlockedWord)
             {
                 TipsMngr.getInstance().openTips( "名称中包含屏蔽字符");
                 return;
@@ -114,10 +114,10 @@ public class SetUI : UIPage
                 {
                     if (retCode == 1)
                     {
-                        ProtobufSerializer ps_1 = new ProtobufSerializer();
+                        ProtobufSerializer serializer = new ProtobufSerializer();
 
                         ModifyNameRsp modifynameObj =
-                            ps_1.Deserialize(stream, null, typeof(ModifyNameRsp)) as ModifyNameRsp;
+                            serializer.Deserialize(stream, null, typeof(ModifyNameRsp)) as ModifyNameRsp;
                     //更新数据
                     GameManger.M_Instance.refreshUIWithData(modifynameObj.udata);
                     }
