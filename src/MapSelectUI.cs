@@ -48,17 +48,17 @@ public class MapSelectUI : UIPage
 
     private void RefreshAchievementList()
     {
-        int complateNum = 0;
+        int completeNum = 0;
         curMapAchList = AchievementInfo.GetMapAchievement(m_curMapId);
         for (int i = 0; i < curMapAchList.Count; i++)
         {
             if (curMapAchList[i].curValue >= curMapAchList[i].value)
-                complateNum++;
+                completeNum++;
         }
-        txtCompleteProgress.text = string.Empty + complateNum + "/" + curMapAchList.Count;
+        txtCompleteProgress.text = string.Empty + completeNum + "/" + curMapAchList.Count;
         List<int> openMapIds = PlayDataManger.GetInst().GetOpenMapIdList();
         MapInfo curMap = MapInfo.GetMapInfo(m_curMapId);
-        if (complateNum == curMapAchList.Count && !openMapIds.Contains(curMap.backid) && MapInfo.GetMapInfo(curMap.backid).isopen == 1)
+        if (completeNum == curMapAchList.Count && !openMapIds.Contains(curMap.backid) && MapInfo.GetMapInfo(curMap.backid).isopen == 1)
         {
             openMapIds.Add(curMap.backid);
             PlayDataManger.GetInst().SaveOpenMapIdList();
@@ -134,15 +134,15 @@ public class MapSelectUI : UIPage
         Text txtTitle = tUi.Find("Name").GetComponent<Text>();
         txtTitle.text = info.name;
         List<int> openMapIds = PlayDataManger.GetInst().GetOpenMapIdList();
-        GameObject go = tUi.Find("LockMask").gameObject;
+        GameObject lockMask = tUi.Find("LockMask").gameObject;
         if (openMapIds.Contains(info.id))
         {
-            go.SetActive(false);
+            lockMask.SetActive(false);
             tUi.Find("Lock").gameObject.SetActive(false);
         }
         else
         {
-            go.SetActive(true);
+            lockMask.SetActive(true);
             tUi.Find("Lock").gameObject.SetActive(true);
         }
         if (m_curMapId == info.id)
@@ -158,12 +158,12 @@ public class MapSelectUI : UIPage
         if (info.isopen == 1)
         {
             icon.gameObject.SetActive(true);
-            go.GetComponent<Image>().color = new Color(0, 0, 0, 0.62f);
+            lockMask.GetComponent<Image>().color = new Color(0, 0, 0, 0.62f);
         }
         else
         {
             icon.gameObject.SetActive(false);
-            go.GetComponent<Image>().color = new Color(1, 1, 1, 1);
+            lockMask.GetComponent<Image>().color = new Color(1, 1, 1, 1);
         }
     }
 
@@ -175,8 +175,7 @@ public class MapSelectUI : UIPage
             m_tCurSelectMap.Find("Content").localScale = Vector3.one;
         m_tCurSelectMap = go.transform;
         m_tCurSelectMap.Find("Content").localScale = new Vector3(1.3f, 1.3f, 1f);
-        int clickID = int.Parse(go.name);
-        m_curMapId = clickID;
+        m_curMapId = int.Parse(go.name);
         PlayDataManger.GetInst().SetCurMapId(m_curMapId);
         RefreshAchievementList();
     }
