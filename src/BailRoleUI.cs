@@ -33,15 +33,15 @@ public class BailRoleUI : UIPage
     {
         m_bailRoleId = roleid;
         StopAllCoroutines();
-        long current = DateTimeUtil.GetTimeStamp(System.DateTime.Now);
-        long[] info = PlayDataManger.GetInst().GetRoleArrestInfo(roleid);
+        long now = DateTimeUtil.GetTimeStamp(System.DateTime.Now);
+        long[] arrestInfo = PlayDataManger.GetInst().GetRoleArrestInfo(roleid);
         RoleItem role = RolesInfo.getRoleInfo(roleid);
-        if (info[0] == 0 || info[1] == 0 || current - info[1] > role.arresttime[info[0] - 1])
+        if (arrestInfo[0] == 0 || arrestInfo[1] == 0 || now - arrestInfo[1] > role.arresttime[arrestInfo[0] - 1])
         {
             UIManger.M_Instance.CloseUI<BailRoleUI>();
             return;
         }
-        cdTime = (int)(role.arresttime[info[0] - 1] - (current - info[1]));
+        cdTime = (int)(role.arresttime[arrestInfo[0] - 1] - (now - arrestInfo[1]));
         UIButton videoBtn = Video_Btn.GetComponent<UIButton>();
         videoBtn.onClick = RoleArrestClearCdClick;
         StartCoroutine("UpdateArrestCd");
