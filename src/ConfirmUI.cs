@@ -19,8 +19,7 @@ public class ConfirmUI : UIPage {
     void Start()
     {
         Close_Btn.onClick = delegate(GameObject go) {
-            Tweener startTween = gameObject.transform.DOLocalMoveX(-760f, 0.2f);
-            startTween.OnComplete(delegate()
+            gameObject.transform.DOLocalMoveX(-760f, 0.2f).OnComplete(delegate()
             {
                 UIManger.M_Instance.CloseUI<ConfirmUI>();
                 if (m_closeCb != null)
@@ -33,8 +32,7 @@ public class ConfirmUI : UIPage {
     {
         if (m_confirmCb != null)
         {
-            Tweener startTween = gameObject.transform.DOLocalMoveX(-760f, 0.2f);
-            startTween.OnComplete(delegate()
+            gameObject.transform.DOLocalMoveX(-760f, 0.2f).OnComplete(delegate()
             {
                 gameObject.SetActive(false);
                 m_confirmCb();
@@ -67,6 +65,6 @@ public class ConfirmUI : UIPage {
         m_closeCb = closeCb;
         gameObject.SetActive(true);
         gameObject.transform.localPosition = new Vector3(760f, gameObject.transform.localPosition.y, 0);
-        Tweener startTween = gameObject.transform.DOLocalMoveX(0f, 0.2f);
+        gameObject.transform.DOLocalMoveX(0f, 0.2f);
     }
 }
