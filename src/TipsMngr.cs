@@ -16,17 +16,17 @@ public class TipsMngr : MonoBehaviour {
 	}
 
 	public void openTips(string msg){
-		if (tipsTxt != null) cb();
+		if (tipsTxt != null) ClearTips();
 		tipsTxt = (GameObject)Instantiate(tipsObject, transform);
 		UnityEngine.UI.Text txt = tipsTxt.GetComponent<UnityEngine.UI.Text>();
 		txt.text = msg;
 		tipsTxt.SetActive(true);
 		// Rises for 0.5 s, then shrinks away after 1.5 s and is cleared.
 		tipsTxt.transform.DOLocalMoveY(tipsTxt.transform.localPosition.y + 100, 0.5f).SetId(100);
-		tipsTxt.transform.DOScale(0, 0.3f).SetDelay(1.5f).SetId(101).OnComplete(cb);
+		tipsTxt.transform.DOScale(0, 0.3f).SetDelay(1.5f).SetId(101).OnComplete(ClearTips);
 	}
 
-	void cb(){
+	void ClearTips(){
 Destroy(tipsTxt);
 		DOTween.Kill( 100);
 		DOTween.Kill( 101);
