@@ -65,14 +65,14 @@ public class UIManger : MonoBehaviour
         {
             // Reopening a page already in the stack moves it to the top instead of adding it
             // twice.
-            int tIndex = UICurrentList.IndexOf(page);
-            if (tIndex == -1)
+            int index = UICurrentList.IndexOf(page);
+            if (index == -1)
             {
                 UICurrentList.Add(page);
             }
             else
             {
-                UICurrentList.RemoveAt(tIndex);
+                UICurrentList.RemoveAt(index);
                 UICurrentList.Add(page);
             }
             //如果不少于2个界面则开启背景图的状态
