@@ -65,7 +65,7 @@ public class MainUI : UIPage {
         AchievementInfo achInfo = AchievementInfo.GetAchievementItem(achId);
         AchCompleteEffect.gameObject.SetActive(true);
         AchCompleteDesc.text = "完成成就:" + achInfo.name;
-        AchCompleteIcon.sprite = ResLoadManger.M_Instance.LoadRes1("Icon/Achievement/icon_" + achId, typeof(Sprite)) as Sprite;
+        AchCompleteIcon.sprite = ResLoadManger.M_Instance.LoadRes("Icon/Achievement/icon_" + achId, typeof(Sprite)) as Sprite;
         Invoke("HideAchCompleteEffect", 2f);
     }
 

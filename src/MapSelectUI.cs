@@ -75,7 +75,7 @@ public class MapSelectUI : UIPage
     private void SetAchItemView(int index, Transform tran, AchievementInfo data)
     {
         Image achIcon = tran.Find("Icon").GetComponent<Image>();
-        achIcon.sprite = ResLoadManger.M_Instance.LoadRes1("Icon/Achievement/icon_" + data.id, typeof(Sprite)) as Sprite;
+        achIcon.sprite = ResLoadManger.M_Instance.LoadRes("Icon/Achievement/icon_" + data.id, typeof(Sprite)) as Sprite;
         Text txtAchDesc = tran.Find("Desc").GetComponent<Text>();
         GameObject achDoneBg = tran.Find("Bg").gameObject;
         GameObject achNotDonebg = tran.Find("UnCompleteBg").gameObject;
@@ -130,7 +130,7 @@ public class MapSelectUI : UIPage
         UIButton btn = tran.GetComponent<UIButton>();
         btn.onClick = MapIconClick;
         Image icon = tUi.Find("Icon").GetComponent<Image>();
-        icon.sprite = ResLoadManger.M_Instance.LoadRes1("Icon/Map/" + info.icon, typeof(Sprite)) as Sprite;
+        icon.sprite = ResLoadManger.M_Instance.LoadRes("Icon/Map/" + info.icon, typeof(Sprite)) as Sprite;
         Text txtTitle = tUi.Find("Name").GetComponent<Text>();
         txtTitle.text = info.name;
         List<int> openMapIds = PlayDataManger.GetInst().GetOpenMapIdList();

@@ -201,7 +201,7 @@ public class MoveControl : MonoBehaviour {
             imgUnderwearIcon = tUnderwearEffect.Find("Icon").GetComponent<Image>();
         }
         tUnderwearEffect.gameObject.SetActive(true);
-        imgUnderwearIcon.sprite = (Sprite)ResLoadManger.M_Instance.LoadRes1("Icon/Achievement/icon_" + underwearname, typeof(Sprite));
+        imgUnderwearIcon.sprite = (Sprite)ResLoadManger.M_Instance.LoadRes("Icon/Achievement/icon_" + underwearname, typeof(Sprite));
     }
 
     public void SetNormalStatue()

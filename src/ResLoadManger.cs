@@ -43,7 +43,7 @@ public class ResLoadManger : MonoBehaviour
         // Runs at once on the same call; the load is not asynchronous.
         ResCalled(Res);
     }
-    public UnityEngine.Object LoadRes1(String path, Type type) {
+    public UnityEngine.Object LoadRes(String path, Type type) {
         if (CacheData == null) {
             CacheData = new Dictionary<Type, Dictionary<string, UnityEngine.Object>>();
         }

@@ -162,7 +162,7 @@ public class ShopUI : UIPage
         item.id = roleItem.id;
         // Renaming the transform to the new id keeps the id lookups in the click handlers correct.
         item.tItem.name = roleItem.id.ToString();
-        item.imgRoleIcon.sprite = ResLoadManger.M_Instance.LoadRes1("Icon/Role/laowang_" + roleItem.id, typeof(Sprite)) as Sprite;
+        item.imgRoleIcon.sprite = ResLoadManger.M_Instance.LoadRes("Icon/Role/laowang_" + roleItem.id, typeof(Sprite)) as Sprite;
         item.txtName.text = roleItem.name;
         item.txtPrice.text = roleItem.price.ToString();
         //判断角色是否已购买
