@@ -12,7 +12,7 @@ public class AtkFrameManger : MonoBehaviour
 	public SkeletonGraphic AtkEffect_SK;
 	public Transform FollowCamera;
 
-	private float FarAwayRole = -667f;
+	private float FarAwayRole = -MapConfig.WinSizeY * 0.5f;
 	private float WorldFramePosY;
 	private float StayTimes = 4f;
 
@@ -125,7 +125,7 @@ public class AtkFrameManger : MonoBehaviour
 					AtkEffect_SK.gameObject.SetActive(true);
 					// The Z-scale tween acts as a 2.33-second timer that hides the effect when it
 					// ends.
-					AtkEffect_SK.transform.DOScaleZ(1, 2.33f * 1f).OnComplete(() =>
+					AtkEffect_SK.transform.DOScaleZ(1, 2.33f).OnComplete(() =>
 					{
 						AtkEffect_SK.gameObject.SetActive(false);
 					});

@@ -200,7 +200,7 @@ public class TEMusicManger : MonoBehaviour
         {
             // Only a playing music source is updated. A new EffectP from ControlEffectVolume
             // affects only sounds started later.
-            bgMusicSource.volume = (float)mInst.BGMusicP * 0.01f * _MusicVolume;
+            bgMusicSource.volume = mInst.BGMusicP * 0.01f * _MusicVolume;
         }
 
         return mInst.BGMusicP;
@@ -252,9 +252,9 @@ public class TEMusicManger : MonoBehaviour
             audi.clip = tempClip as AudioClip;
             audi.loop = isloop;
             if (audioType != TEAudioType.BGMusic) //BGMusic是背景声音，优先级大于别的音效
-                audi.volume = _EffectVolume * ((float)mInst.EffectP * 0.01f);
+                audi.volume = _EffectVolume * (mInst.EffectP * 0.01f);
             else
-                audi.volume = _MusicVolume * ((float)mInst.BGMusicP * 0.01f);
+                audi.volume = _MusicVolume * (mInst.BGMusicP * 0.01f);
             if (dataCalled != null) {
                 dataCalled(audi);
             }
@@ -286,9 +286,9 @@ public class TEMusicManger : MonoBehaviour
             audi.clip = tempClip as AudioClip;
             audi.loop = isloop;
             if (audioType != TEAudioType.BGMusic) //BGMusic是背景声音，优先级大于别的音效
-                audi.volume = _EffectVolume * ((float)mInst.EffectP * 0.01f);
+                audi.volume = _EffectVolume * (mInst.EffectP * 0.01f);
             else
-                audi.volume = _MusicVolume * ((float)mInst.BGMusicP * 0.01f);
+                audi.volume = _MusicVolume * (mInst.BGMusicP * 0.01f);
             // Pitch follows the time scale, e.g. 1.5 plays 1.5 times faster.
             audi.pitch = timeScale;
             audi.Play();
