@@ -270,13 +270,11 @@ public class MapLoadManger {
         List<GameObject> Rand_MapD = MapDataObj[Rand_MapLevel][Rand_MapType];
         if (Rand_MapType == MapType.Forks) {
             // Fork segments come in pairs: ids 2k and 2k+1 are used together. For example, with 6
-            // ids, RandLoad 0 to 2 picks pair (0,1), (2,3) or (4,5). Removing the same index twice
-            // takes out both ids of the pair.
+            // ids, RandLoad 0 to 2 picks pair (0,1), (2,3) or (4,5). The id list is then cleared, so
+            // the next segment draws a type again.
             int RandLoad = StaticDataManger.getRandomNum(0, Rand_MapIDList.Count/2);
             TempUserObj.Add(Rand_MapD[Rand_MapIDList[RandLoad*2]]);
             TempUserObj.Add(Rand_MapD[Rand_MapIDList[RandLoad*2 + 1]]);
-            Rand_MapIDList.RemoveAt(RandLoad * 2);
-            Rand_MapIDList.RemoveAt(RandLoad * 2);
             Rand_MapIDList.Clear();
         }
         else if(Rand_MapType == MapType.Brigde && 
@@ -285,8 +283,6 @@ public class MapLoadManger {
             int RandLoad = StaticDataManger.getRandomNum(0, Rand_MapIDList.Count / 2);
             TempUserObj.Add(Rand_MapD[Rand_MapIDList[RandLoad * 2]]);
             TempUserObj.Add(Rand_MapD[Rand_MapIDList[RandLoad * 2 + 1]]);
-            Rand_MapIDList.RemoveAt(RandLoad * 2);
-            Rand_MapIDList.RemoveAt(RandLoad * 2);
             Rand_MapIDList.Clear();
             LastBridgeIndex = Rand_MapIndex;
         }
