@@ -377,7 +377,7 @@ public class ElementManger
             // other floors use the normal level background.
             if (curmapid == 30002 && (MapHigh == 100 || MapHigh == 300 || MapHigh == 500 || MapHigh == 700 || MapHigh == 900 || MapHigh == 1100 || MapHigh == 1300 || MapHigh == 1500))
             {
-                Vector3 bgPos = mapControl.FirstFloor.localPosition + new Vector3(0, MapConfig.CellSpaceY / 2f, 0);
+                Vector3 bgPos = mapControl.FirstFloor.localPosition + new Vector3(0, 41.5f, 0);
                 GameObject safeBoxObj = getMapElement(curmapid, "SafeBG_" + curmapid, GameManger.M_Instance.MapBGTran, bgPos + mapControl.transform.localPosition , false);
                 tempMapCycleObjList.Add(safeBoxObj);
                 safeBoxObj.GetComponent<RectTransform>().sizeDelta = new Vector2(mapControl.FirstFloor.sizeDelta.x, MapConfig.CellSpaceY);
@@ -405,7 +405,7 @@ public class ElementManger
             }
             else
             {
-                Vector3 bgPos = mapControl.FirstFloor.localPosition + new Vector3(0, MapConfig.CellSpaceY / 2f, 0);
+                Vector3 bgPos = mapControl.FirstFloor.localPosition + new Vector3(0, 41.5f, 0);
                 GameObject levelBGObj = getMapElement(curmapid, "LevelBG_" + curmapid, GameManger.M_Instance.MapBGTran, bgPos + mapControl.transform.localPosition, false);
                 tempMapCycleObjList.Add(levelBGObj);
                 levelBGObj.GetComponent<RectTransform>().sizeDelta = new Vector2(mapControl.FirstFloor.sizeDelta.x, MapConfig.CellSpaceY);

@@ -29,12 +29,12 @@ public class ElevatorManger : MonoBehaviour
         Effect_Door_AT.Play("E_elevator_03");
     }
 
-    void AddHeartNum(int hearts, Vector3 hitPos)
+    void AddHeartNum(int coins, Vector3 hitPos)
     {
         // Only about 35 percent of taps award hearts; the rest play the tap effect alone.
         if (StaticDataManger.getRandomNum(0, 100)<35) { 
-        GameManger.M_Instance.MainRolePaSonNum += hearts;
-        GameManger.M_Instance.MainRoleHeartNum += hearts;
+        GameManger.M_Instance.MainRolePaSonNum += coins;
+        GameManger.M_Instance.MainRoleHeartNum += coins;
         UIManger.M_Instance.GetUI<MainUI>().HeartNum_SN.setNumString(GameManger.M_Instance.MainRoleHeartNum);
         GameObject tempEffectObj = ElementManger.GetInstance().getElement("Heart_Eleva", Pa_Tran, hitPos, false);
         tempEffectObj.transform.DOMove(PaNum_Tran.position, 1f).SetEase(Ease.InBack).OnComplete(() =>

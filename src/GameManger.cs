@@ -730,7 +730,7 @@ public class GameManger : MonoBehaviour
                         climbStep = InClimbHigh;
                     MainRole.JumpHighPosition += climbStep;
                     InClimbHigh -= climbStep;
-                    // A climb that ends here ends as it does above.
+                    // A climb that ends here recounts the floors and ends the climb, as above.
                     if (InClimbHigh == 0)
                     {
                         MainRole.JumpHighTimes = (int)(MainRole.JumpHighPosition / MapConfig.CellSpaceY);
