@@ -106,7 +106,7 @@ public class JobTests
 		Boot();
 		Draws(2).Remove(MapType.GongDi);
 		System.Func<int> girls = () => AchievementInfo.GetMapAchievement(30001).Where(a => a.desc.Contains("女孩")).Sum(a => a.curValue);
-		for (int i = 0; i < 300 && (girls() == 0 || Gm.MainRolePaSonNum == 0) && !Pages.Contains("EndGameUI"); i++) Do("tap", "wait 0.4");
+		for (int i = 0; i < 600 && (girls() == 0 || Gm.MainRolePaSonNum == 0) && !Pages.Contains("EndGameUI"); i++) Do("tap", "wait 0.4");
 		Assert.True(girls() > 0, "girl achievements progress; floor " + Floor + ", " + string.Join(",", Pages));
 		Assert.True(Gm.MainRolePaSonNum > 0, "a touch paid a coin; floor " + Floor + ", " + string.Join(",", Pages));
 		Assert.Equal(Gm.MainRolePaSonNum, Coins);

@@ -89,6 +89,7 @@ public static class GameServer
 		int code;
 		object msg;
 		lock (sync) code = Handle(f, out msg);
+		if (Log != null) Log(HttpUtility.UrlDecode(body) + " -> " + code);
 		MemoryStream ms = new MemoryStream();
 		ms.Write(BitConverter.GetBytes(code), 0, 4);
 		if (code == 1 && msg != null) Serializer.NonGeneric.Serialize(ms, msg);
@@ -97,7 +98,6 @@ public static class GameServer
 		ctx.Response.ContentLength64 = bytes.Length;
 		ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
 		ctx.Response.Close();
-		if (Log != null) Log(HttpUtility.UrlDecode(body) + " -> " + code);
 	}
 
 	static int Handle(NameValueCollection f, out object msg)
